@@ -77,6 +77,8 @@ public class GameData
     /// </summary>
     private static bool overrideEnableLogging = true;
     public static bool euroVision = true;
+    /// <summary>The offline edition's economy: menus without login, local coins, Tournament99.</summary>
+    public static bool dorteDor = true;
     
     public static bool saveUserDetails = true;
     public static bool loadUserDetails = true;

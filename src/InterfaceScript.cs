@@ -326,7 +326,7 @@ public class InterfaceScript : MonoBehaviour
 						_informationPanel.GetComponent<InformationPanel>().UpdateCurrencyLabels();
 					} else {
 						// The server path grants 75 while the local path grants 100.
-						GameData.norronorRESTManager.SaveCurrency (SELLEREXUserManager.mainUser.user_id, 774, (float)75);
+						GameData.norronorRESTManager.SaveCurrency (SELLEREXUserManager.mainUser.user_id, 774, 75);
 					}
 					
 				} else {

@@ -209,7 +209,7 @@ public class KeeperScript : MonoBehaviour {
 
                 if (keeperCatch)
                 {
-                    if (GameModeFunctions.currentBallScript.result == BallScript.Result.NORMAL)
+                    if (GameModeFunctions.currentBallScript.result == BallScript.Result.UNKNOWN)
                     {
                         CheckBallCatch();
                     }
@@ -537,7 +537,7 @@ public class KeeperScript : MonoBehaviour {
     
         // Moves toward the ball only after 0.33s of the clip, so the dive has started before the
         // body slides.
-        if (localRange >= 0.33f && GameModeFunctions.currentBallScript.result == BallScript.Result.NORMAL && ballCaught == false)
+        if (localRange >= 0.33f && GameModeFunctions.currentBallScript.result == BallScript.Result.UNKNOWN && ballCaught == false)
         {   
             // Calculate the localPosition of the ball's collision against our animation.
             Vector3 localHitPoint = colliderHolder.transform.InverseTransformPoint(trajectoryData.hitPosition);
@@ -565,7 +565,7 @@ public class KeeperScript : MonoBehaviour {
 
         // Modify these values to change end animation interpolation.
         //End animation.
-        if (localRange > 1.0f || GameModeFunctions.currentBallScript.result != BallScript.Result.NORMAL || ballCaught == true)
+        if (localRange > 1.0f || GameModeFunctions.currentBallScript.result != BallScript.Result.UNKNOWN || ballCaught == true)
         {
             targetPosition = gameObject.transform.position;
             targetPosition.y = 0;

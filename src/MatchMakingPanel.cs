@@ -46,7 +46,7 @@ public class MatchMakingPanel : MonoBehaviour {
 		statusLabel.text = Localization.Get("AwaitingPlayerLabel");
 		
 		// lets add the two players to the make the match.
-		if(GameModeManager.gameModeOverride == GameMode.QUICKMATCH) {
+		if(GameModeManager.gameModeOverride == GameModeManager.GameModeOverrides.SELLEREXQuickMatch) {
 			SELLEREXUserManager.AddSELLEREXUserThroughChallenge(SELLEREXUserManager.mainUser);
 		} else {
 			SELLEREXUserManager.AddSELLEREXUserFromPoules();

@@ -195,7 +195,7 @@ public class TargetMagnet : MonoBehaviour {
         }
 
         // Once a result is set, the magnet stays off for good.
-        if (this.ballscript.result != BallScript.Result.UNSET) magnetActive = false;
+        if (this.ballscript.result != BallScript.Result.UNKNOWN) magnetActive = false;
     }
 
     void ParticleEmission(bool aState)
