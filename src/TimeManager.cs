@@ -15,7 +15,7 @@ public static class TimeManager
 	/// </summary>
 	public static float GetSecondsPassed(string aDateTimeAsString)
 	{
-		byte[] bytes = Encoding.UTF8.GetBytes(SELLEREXUserManager.mainUser.profile.misc.coinTimeStamp+"HABBIBABBI");
+		byte[] bytes = Encoding.UTF8.GetBytes(SELLEREXUserManager.mainUser.profile.misc.coinTimeStamp+"SALT_PLACEHOLDER");
 		string vResultCode = Convert.ToBase64String(bytes);
 		if( vResultCode != SELLEREXUserManager.mainUser.timeStampReferral )
 		{
