@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+	private static Player Practice()
+	{
+		Host.Boot();
+		return Host.Match("FreeKick1", true).players[0];
+	}
+
+	[Fact]
+	public void APlayerIsDoneAfterFiveShots()
+	{
+		Player player = Practice();
+		Assert.Equal("England", player.team);
+		Assert.NotNull(player.player.GetComponent<PlayerScript>());
+		for (int shot = 1; shot <= 5; shot++)
+		{
+			Assert.False(player.playerData.done);
+			player.NextShot();
+			Assert.Equal(GameModeFunctions.currentBallScript, player.ballScript);
+			Assert.Equal(5 - shot, player.playerData.ballsLeft);
+		}
+		Assert.True(player.playerData.done);
+		Assert.Equal(5, player.playerData.storedPlayerData.Count);
+		Assert.True(GameModeFunctions.EvaluateGameModeState(GameData.gameMode));
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AResultAddsToTheScoreAndAReplacingResultTakesThePlaceOfTheLast()
+	{
+		Player player = Practice();
+		player.NextShot();
+		player.ResultShot(0, 0);
+		player.ResultShot(1, 40, true);
+		Assert.Equal(new List<int> { 1 }, player.playerData.results);
+		Assert.Equal(1, player.playerData.hits);
+		Assert.Equal(40, player.playerData.score);
+
+		player.NextShot();
+		player.ResultShot(1, 30);
+		Assert.Equal(new List<int> { 1, 1 }, player.playerData.results);
+		Assert.Equal(2, player.playerData.hits);
+		Assert.Equal(70, player.playerData.score);
+		Assert.Equal(70, GameModeFunctions.GetTotalScore(player));
+
+		player.SetState(false, true);
+		Assert.Equal(1, player.userDetails.profile.misc.shotsTaken);
+		Assert.Equal(0, player.userDetails.profile.misc.shotsMissed);
+	}
+
+	[Fact]
+	public void ABoostGoesOnABallOnce()
+	{
+		Player player = Practice();
+		player.NextShot();
+		Assert.True(player.AddBoost("SlowMotion"));
+		Assert.False(player.AddBoost("SlowMotion"));
+		Assert.NotNull(player.ball.GetComponent<SlowMotion>());
+		Assert.Equal(new List<string> { "SlowMotion" }, player.storedPlayerData.boosts);
+		Assert.Equal(1, player.userDetails.profile.misc.boostsUsed);
+
+		player.NextShot();
+		Assert.True(player.AddBoost("SlowMotion"));
+	}
+
+	[Fact]
+	public void TheKeeperWallAndAttackerAreBuiltForTheShooter()
+	{
+		Host.Boot();
+		GameMode match = Host.Match("FreeKick1", true);
+		match.ChangeOtherPlayers(match.players[0]);
+		Assert.Equal("MaleKeeper_Prefab", PlayerManager.keeper.name);
+		Assert.Equal(PlayerManager.keeperScript, PlayerManager.keeper.GetComponent<KeeperScript>());
+		Assert.Equal(4, PlayerManager.defenders.Count);
+		Assert.Equal(4, PlayerManager.defenders[3].GetComponent<DefenderScript>().defender);
+
+		match.players[0].NextShot();
+		Assert.True(match.players[0].AddBoost("PowerShot"));
+		Assert.Equal(0.1f, PlayerManager.keeperScript.thinkTime);
+		Assert.True(match.players[0].AddBoost("WallMinus"));
+		Assert.Equal(3, PlayerManager.defenders.Count);
+
+		PlayerManager.DestroyKeeper();
+		PlayerManager.DestroyDefenders();
+		Assert.Null(PlayerManager.keeper);
+		Assert.Empty(PlayerManager.defenders);
+		Assert.Empty(Host.Errors);
+	}
+}
