@@ -121,22 +121,21 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { if (!go._isAsset) _objects.Add(go); }
 
+		/// <summary>
+		/// An active object by name; a path is matched from any object down, or from a root when it
+		/// starts with "/".
+		/// </summary>
 		internal static GameObject Find(string name)
 		{
-			if (name.Contains("/"))
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+			foreach (GameObject go in _objects)
 			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string rootName = path.Substring(0, slash);
-				foreach (GameObject go in _objects)
-				{
-					if (go.transform.parent != null || go.name != rootName || !go.activeInHierarchy) continue;
-					Transform t = go.transform.Find(path.Substring(slash + 1));
-					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-				}
-				return null;
+				if (go.name != parts[0] || !go.activeInHierarchy || (rooted && go.transform.parent != null)) continue;
+				if (parts.Length == 1) return go;
+				Transform t = go.transform.Find(parts[1]);
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			foreach (GameObject go in _objects) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
 
