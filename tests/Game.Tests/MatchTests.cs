@@ -68,7 +68,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void TheKeeperWallAndAttackerAreBuiltForTheShooter()
+	public void TheKeeperWallAttackerAndPreviewAreBuilt()
 	{
 		Host.Boot();
 		GameMode match = Host.Match("FreeKick1", true);
@@ -84,10 +84,44 @@ public class MatchTests
 		Assert.True(match.players[0].AddBoost("WallMinus"));
 		Assert.Equal(3, PlayerManager.defenders.Count);
 
+		Dictionary<string, DicEntry> appearance = new Dictionary<string, DicEntry>(Data.Shared["Teams"].d["Wales"].d);
+		PlayerManager.BuildAttacker(appearance);
+		Assert.Equal(PlayerManager.attackerScript, PlayerManager.attacker.GetComponent<AttackerScript>());
+		Assert.NotNull(PlayerManager.attacker.GetComponent<Animation>()["MaleAttackerRun"]);
+		GameObject preview = PlayerManager.BuildPlayer(appearance, PlayerManager.playerTypes.DUMMY);
+		Assert.True(preview.GetComponent<Animation>().Play("MalePlayerIdle2"));
+
 		PlayerManager.DestroyKeeper();
 		PlayerManager.DestroyDefenders();
+		PlayerManager.DestroyAttacker();
+		Assert.Null(PlayerManager.attacker);
 		Assert.Null(PlayerManager.keeper);
 		Assert.Empty(PlayerManager.defenders);
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheCameraMimicsItsTargetAndLooksAtItsLookAt()
+	{
+		Host.Boot();
+		CameraScript camera = CameraManager.activeCameraScript;
+		GameObject target = new GameObject("Target");
+		target.transform.position = new Vector3(1f, 2f, 3f);
+		target.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+		target.AddComponent<Camera>().fieldOfView = 30f;
+		camera.mimic.target = target;
+		Engine.Step();
+		Assert.Equal(target.transform.position, camera.transform.position);
+		Assert.Equal(target.transform.forward, camera.transform.forward);
+		Assert.Equal(30f, camera.GetComponent<Camera>().fieldOfView);
+
+		GameObject lookAt = new GameObject("LookAt");
+		lookAt.transform.position = new Vector3(1f, 2f, -7f);
+		camera.mimic.lookAt = lookAt;
+		camera.mimic.mimicComponent = false;
+		target.GetComponent<Camera>().fieldOfView = 50f;
+		Engine.Step();
+		Assert.Equal(new Vector3(0f, 0f, -1f), camera.transform.forward);
+		Assert.Equal(30f, camera.GetComponent<Camera>().fieldOfView);
 	}
 }
