@@ -314,5 +314,4 @@ public static class NGUIMath
 public static class RealTime
 {
 	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
-	public static float time { get { return Time.realtimeSinceStartup; } }
 }

@@ -473,7 +473,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime { get { return Engine.inFixedUpdate ? fixedDeltaTime : _deltaTime; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static int frameCount { get { return Engine.frameCount; } }
 	}
 
@@ -518,7 +517,7 @@ namespace UnityEngine
 	{
 		None, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
 		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Escape, LeftShift, LeftBracket, RightBracket, Space, Return
+		Escape, LeftShift, LeftBracket, RightBracket
 	}
 
 	/// <summary>Holds what the host or a test says the mouse and keys are doing.</summary>

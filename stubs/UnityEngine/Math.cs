@@ -207,7 +207,6 @@ namespace UnityEngine
 		public static void InitState(int seed) { _random = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)_random.NextDouble() * (max - min); }
-		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 
 	public struct Color
@@ -257,7 +256,6 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 		public Vector3 ClosestPoint(Vector3 p)
@@ -271,7 +269,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit
@@ -280,7 +277,6 @@ namespace UnityEngine
 		public float distance;
 		internal Collider _collider;
 		public Collider collider { get { return _collider; } }
-		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
 	}
 
 	public struct LayerMask

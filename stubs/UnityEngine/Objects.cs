@@ -172,7 +172,6 @@ namespace UnityEngine
 			get { return _enabled; }
 			set { if (_enabled == value) return; _enabled = value; Engine.EnabledChanged(this); }
 		}
-		public bool isActiveAndEnabled { get { return IsLive; } }
 		internal override bool IsLive { get { return _enabled && base.IsLive; } }
 	}
 
@@ -188,7 +187,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 		public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -203,7 +201,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { _localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale
 		{
@@ -253,8 +250,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -262,7 +257,6 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void Rotate(float x, float y, float z) { _localRotation = _localRotation * Quaternion.Euler(x, y, z); }
 		public void Translate(float x, float y, float z) { position = position + rotation * new Vector3(x, y, z); }
 

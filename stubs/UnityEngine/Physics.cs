@@ -38,7 +38,6 @@ namespace UnityEngine
 		public CollisionDetectionMode collisionDetectionMode;
 		private Vector3 _force;
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)

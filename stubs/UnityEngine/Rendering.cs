@@ -68,13 +68,10 @@ namespace UnityEngine
 		private readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
 		private readonly Dictionary<string, Vector2> _offsets = new Dictionary<string, Vector2>();
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 		public void SetColor(string property, Color value) { _colors[property] = value; }
 		public Color GetColor(string property) { Color c; return _colors.TryGetValue(property, out c) ? c : Color.white; }
 		public void SetTexture(string property, Texture value) { _textures[property] = value; }
-		public Texture GetTexture(string property) { Texture t; return _textures.TryGetValue(property, out t) ? t : null; }
 		public void SetTextureOffset(string property, Vector2 offset) { _offsets[property] = offset; }
-		public Vector2 GetTextureOffset(string property) { Vector2 v; return _offsets.TryGetValue(property, out v) ? v : Vector2.zero; }
 	}
 
 	public class Renderer : Component
@@ -116,7 +113,6 @@ namespace UnityEngine
 		}
 		internal void Resize(int w, int h) { width = w; height = h; _pixels = new Color[w * h]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) _pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return (x >= 0 && y >= 0 && x < width && y < height) ? _pixels[y * width + x] : Color.clear; }
 		public void Apply() { }
 	}
 
@@ -129,10 +125,7 @@ namespace UnityEngine
 		}
 		public bool enableEmission = true;
 		public Color startColor = Color.white;
-		public bool isPlaying;
 		public EmissionModule emission { get { return new EmissionModule { system = this }; } }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public static class RenderSettings
@@ -188,7 +181,6 @@ namespace UnityEngine
 
 		public void AddClip(AnimationClip clip, string newName) { _states[newName] = new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode }; }
 		public AnimationState this[string name] { get { AnimationState s; return _states.TryGetValue(name, out s) ? s : null; } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public bool Play(string name)
 		{
@@ -208,7 +200,6 @@ namespace UnityEngine
 			_queued.Enqueue(name);
 			return this[name];
 		}
-		public void Stop() { foreach (AnimationState s in _states.Values) s.enabled = false; }
 
 		private void Update()
 		{
@@ -261,6 +252,5 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		private readonly string _text;
 		public TextAsset(string text) { _text = text; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(_text); } }
 		public override string ToString() { return _text; }
 	}
 
@@ -112,7 +111,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
 		public static int GetInt(string key, int defaultValue = 0) { int v; return int.TryParse(GetString(key, null), out v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
@@ -129,7 +127,6 @@ namespace UnityEngine
 		private static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
 		private static readonly JsonSerializerOptions Pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
 		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, Options); }
-		public static string ToJson(object obj) { return ToJson(obj, false); }
 		public static string ToJson(object obj, bool prettyPrint) { return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? Pretty : Options); }
 	}
 
