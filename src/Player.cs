@@ -28,7 +28,6 @@ public class Player
 
 	public bool isAI;
 	public bool isWinner;
-	public bool turnDone;
 	public string gender;
 	public string team;
 	public string nickName;
@@ -70,7 +69,6 @@ public class Player
 	public void SetState(bool aVisible, bool aTurnDone)
 	{
 		player.SetActive(aVisible);
-		turnDone = aTurnDone;
 
 		if (aTurnDone && !shotCounted && playerData.storedPlayerData.Contains(storedPlayerData) && userDetails.isMainUser)
 		{

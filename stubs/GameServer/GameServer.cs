@@ -111,9 +111,6 @@ public sealed class GameServer : IDisposable
 				string stored;
 				data = _customData.TryGetValue(Convert.ToString(aParams["game_id"]), out stored) ? Json.Deserialize(stored) : false;
 				break;
-			case "CustomGameUserData/Delete":
-				data = _customData.Remove(Convert.ToString(aParams["game_id"]));
-				break;
 			default:
 				return new Dictionary<string, object> { { "data", false }, { "error", "unknown method " + aMethod } };
 		}

@@ -140,12 +140,10 @@ namespace UnityEngine
 		internal static readonly List<WWW> pending = new List<WWW>();
 		private readonly Task<byte[]> _task;
 		private string _error;
-		public readonly string url;
 
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			Uri uri;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !(uri.IsLoopback))
 			{
