@@ -319,6 +319,7 @@ public class CustomizePlayerPanel : MonoBehaviour{
 		CustomizePlayerPanel.shirtNumber = SELLEREXUserManager.mainUser.profile.number;
 		CustomizePlayerPanel.gender = SELLEREXUserManager.mainUser.profile.gender;
 		CustomizePlayerPanel.skin = SELLEREXUserManager.mainUser.profile.skin;
+		CustomizePlayerPanel.skinNumber = CustomizePlayerPanel.skins.IndexOf(CustomizePlayerPanel.skin);
 		UnityEngine.Object.Destroy(CustomizePlayerPanel.clone);
 	}
 

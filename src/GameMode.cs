@@ -123,6 +123,7 @@ public class GameMode
 			multiPlayer 				= true;
 			player.isAI 				= true;
 			player.SetState( false, false );
+			Scripts.interfaceScript.UpdateOpponentItemsToInventory( anUserDetails );
 
 			// Any count modulo 1 is 0, so this branch always runs and mirrors each added opponent.
 			if( players.Count % 1 == 0 )

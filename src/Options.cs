@@ -3,7 +3,7 @@ using UnityEngine;
 public static class Options
 {
 	/// <summary>
-	/// Applies Data.quality: Fantastic draws the full pitch, Simple and Fastest the low grass.
+	/// Applies Data.quality: Fastest draws the low grass, every other quality the full pitch.
 	/// </summary>
 	public static void SetVisuals()
 	{

@@ -116,11 +116,15 @@ public class Player
 		Debug.Log("[Player] NextShot(). " + nickName + " has " + playerData.ballsLeft + " balls left.");
 	}
 
+	/// <summary>
+	/// Records a shot's result; a shot carrying Bet adds twice its score, while the record keeps
+	/// the shot's own score.
+	/// </summary>
 	public void ResultShot(int aHit, int aScore)
 	{
 		playerData.results.Add(aHit);
 		playerData.hits += aHit;
-		playerData.score += aScore;
+		playerData.score += aScore * BetFactor();
 		storedPlayerData.hit = aHit;
 		storedPlayerData.score = aScore;
 	}
@@ -140,9 +144,14 @@ public class Player
 		int last = playerData.results.Count - 1;
 		playerData.hits += aHit - playerData.results[last];
 		playerData.results[last] = aHit;
-		playerData.score += aScore - storedPlayerData.score;
+		playerData.score += (aScore - storedPlayerData.score) * BetFactor();
 		storedPlayerData.hit = aHit;
 		storedPlayerData.score = aScore;
+	}
+
+	private int BetFactor()
+	{
+		return storedPlayerData.boosts.Contains("Bet") ? 2 : 1;
 	}
 
 	public bool AddBoost(string aBoost)

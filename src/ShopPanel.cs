@@ -34,10 +34,10 @@ public class ShopPanel : MonoBehaviour {
    
 
 	/// <summary>
-	/// Page counts for the six-slot grid: six kits or six pitches fill one page. BuildShopButtons
-	/// reads list[i + 6*page - 6], so each list needs at least 6*max entries.
+	/// Page counts for the six-slot grid: six kits, six boosts or six pitches fill one page.
+	/// BuildShopButtons reads list[i + 6*page - 6], so each list needs at least 6*max entries.
 	/// </summary>
-	private int _boostMax = 3;
+	private int _boostMax = 1;
 	private int _kitMax = 1;
     private int _upgradeMax = 1;
 	

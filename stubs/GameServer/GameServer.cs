@@ -109,7 +109,7 @@ public sealed class GameServer : IDisposable
 				break;
 			case "CustomGameUserData/Get":
 				string stored;
-				data = _customData.TryGetValue(Convert.ToString(aParams["game_id"]), out stored) ? Json.Deserialize(stored) : false;
+				data = _customData.TryGetValue(Convert.ToString(aParams["game_id"]), out stored) ? Json.Deserialize(stored) : new Dictionary<string, object>();
 				break;
 			default:
 				return new Dictionary<string, object> { { "data", false }, { "error", "unknown method " + aMethod } };

@@ -128,7 +128,7 @@ namespace UnityEngine
 		internal static GameObject Find(string name)
 		{
 			bool rooted = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
+			string[] parts = name.Split(new[] { '/' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			foreach (GameObject go in _objects)
 			{
 				if (go.name != parts[0] || !go.activeInHierarchy || (rooted && go.transform.parent != null)) continue;
@@ -441,12 +441,28 @@ namespace UnityEngine
 			return go;
 		}
 
+		/// <summary>
+		/// Points a copy's references into the copied tree, and gives it its own lists and arrays, as
+		/// Unity's copy does.
+		/// </summary>
 		private static void Remap(Component c, Dictionary<Object, Object> map)
 		{
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					IList list = f.GetValue(c) as IList;
+					if (list != null && !(c is Transform))
+					{
+						list = list is Array ? (IList)((Array)list).Clone() : (IList)Activator.CreateInstance(list.GetType(), list);
+						for (int i = 0; i < list.Count; i++)
+						{
+							Object item = list[i] as Object;
+							if (!ReferenceEquals(item, null) && map.ContainsKey(item)) list[i] = map[item];
+						}
+						f.SetValue(c, list);
+						continue;
+					}
 					if (!typeof(Object).IsAssignableFrom(f.FieldType)) continue;
 					Object v = f.GetValue(c) as Object;
 					Object mapped;

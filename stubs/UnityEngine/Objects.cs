@@ -264,11 +264,11 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 
-		/// <summary>Finds a child by name or path, inactive ones too.</summary>
+		/// <summary>Finds a child by name or path, inactive ones too; an empty part names nothing.</summary>
 		public Transform Find(string path)
 		{
 			Transform t = this;
-			foreach (string part in path.Split('/'))
+			foreach (string part in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
 			{
 				Transform next = null;
 				foreach (Transform c in t._children) if (c.name == part && !c._destroyed) { next = c; break; }
