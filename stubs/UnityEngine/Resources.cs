@@ -20,7 +20,7 @@ namespace UnityEngine
 
 	/// <summary>
 	/// Loads from the resources folder: a text file as a TextAsset; a prefab from its placeholder
-	/// file (one line a part: its path, "." for the root, then its component types), else a blank
+	/// file (one line a part: its path, "." for the root, then its engine or NGUI component types), else a blank
 	/// GameObject named after the last part of the path; textures and clips as blank ones.
 	/// </summary>
 	public static class Resources
@@ -77,7 +77,7 @@ namespace UnityEngine
 					}
 					for (int i = 1; i < parts.Length; i++)
 					{
-						Type c = Type.GetType("UnityEngine." + parts[i]);
+						Type c = Type.GetType("UnityEngine." + parts[i]) ?? Type.GetType(parts[i]);
 						if (c == null) Debug.LogError("Prefab " + file + ": unknown component " + parts[i]);
 						else t.gameObject.AddComponent(c);
 					}

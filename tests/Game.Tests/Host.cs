@@ -81,6 +81,100 @@ public static class Host
 		return ui;
 	}
 
+	/// <summary>
+	/// Builds under aParent the blank children that aParts name, one a line as in a .prefab
+	/// placeholder: a path, then its component types (UnityEngine's, NGUI's or the game's).
+	/// </summary>
+	public static void Parts(GameObject aParent, params string[] aParts)
+	{
+		foreach (string line in aParts)
+		{
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			Transform t = aParent.transform;
+			foreach (string name in words[0] == "." ? new string[0] : words[0].Split('/'))
+			{
+				Transform next = t.Find(name);
+				if (next == null) { next = new GameObject(name).transform; next.parent = t; }
+				t = next;
+			}
+			for (int i = 1; i < words.Length; i++)
+			{
+				Type type = typeof(GameObject).Assembly.GetType("UnityEngine." + words[i]) ?? typeof(GameObject).Assembly.GetType(words[i]) ?? typeof(InterfaceScript).Assembly.GetType(words[i]);
+				if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Adds T to a blank panel with the parts named, and for each of its public GameObject or
+	/// engine and NGUI component fields that the scene would set, the child named after the field.
+	/// </summary>
+	public static T Panel<T>(GameObject aPanel, params string[] aParts) where T : Component
+	{
+		Parts(aPanel, aParts);
+		T script = aPanel.GetComponent<T>() ?? aPanel.AddComponent<T>();
+		foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			bool isObject = field.FieldType == typeof(GameObject);
+			bool isWidget = typeof(Component).IsAssignableFrom(field.FieldType) && field.FieldType.Assembly == typeof(GameObject).Assembly && !field.FieldType.IsAbstract;
+			if (field.GetValue(script) != null || !(isObject || isWidget)) continue;
+			Parts(aPanel, field.Name);
+			GameObject child = aPanel.transform.Find(field.Name).gameObject;
+			field.SetValue(script, isObject ? child : (object)(child.GetComponent(field.FieldType) ?? child.AddComponent(field.FieldType)));
+		}
+		return script;
+	}
+
+	/// <summary>
+	/// A prefab that the scene would reference: a blank template with aParts, kept under an
+	/// inactive holder so that only its copies run.
+	/// </summary>
+	public static GameObject Prefab(string aName, params string[] aParts)
+	{
+		GameObject holder = new GameObject("Prefabs");
+		holder.SetActive(false);
+		GameObject prefab = new GameObject(aName);
+		prefab.transform.parent = holder.transform;
+		Parts(prefab, aParts);
+		return prefab;
+	}
+
+	/// <summary>The news ticker with its item prefab.</summary>
+	public static NewsTickerPanel News(InterfaceScript anUI)
+	{
+		NewsTickerPanel news = Panel<NewsTickerPanel>(anUI._newsTickerPanel, "news/Background");
+		news.newsItem = Prefab("NewsItem", ". DestroyAfterTime", "Icon UISprite TweenColor", "IconAvatar UITexture TweenColor", "Border",
+			"Label UILabel TweenAlpha TypewriterEffect Blink", "Background BoxCollider UIButtonMessage UIButton");
+		return news;
+	}
+
+	/// <summary>Five shot icons under aParent, Ball1 to Ball5 with their HitIcon.</summary>
+	public static string[] Balls(string aParent)
+	{
+		List<string> parts = new List<string>();
+		for (int i = 1; i <= 5; i++) parts.AddRange(new[] { aParent + "/Ball" + i + " UISprite", aParent + "/Ball" + i + "/HitIcon UISprite" });
+		return parts.ToArray();
+	}
+
+	/// <summary>The interface with what a match's overlay, comments and practice overlay look up.</summary>
+	public static InterfaceScript MatchInterface(Action<InterfaceScript> aSetup = null)
+	{
+		return Interface(ui => {
+			InterfacePanel panel = Panel<InterfacePanel>(ui._interfacePanel, "playerTimer/FillSprite UISprite", "opponentTimer/FillSprite UISprite",
+				"playerTimer Blink UISprite", "opponentTimer Blink UISprite", "roundLabel UILabel Blink", "Score/ScoreValue UILabel",
+				"OpponentScore/ScoreValue UILabel", "PlayerBoostContainer", "OpponentBoostContainer", "Hits",
+				"TopBar/ProfileButton/PlayerAvatar UIButton UIButtonMessage", "TopBar/Interface/OpponentButton/OpponentAvatar UIButton UIButtonMessage");
+			Parts(ui._interfacePanel, Balls("Balls"));
+			Parts(ui._interfacePanel, Balls("EnemyBalls"));
+			panel.boostPrefab = Prefab("Boost", ". UISprite", "Icon UISprite", "Value UILabel");
+			Panel<CommentsPanel>(ui._commentsPanel, "bonusContainer TweenPosition TweenAlpha UISprite", "bonusHeader TweenScale",
+				"bonusBall/Value UILabel", "bonusTime/Value UILabel", "bonusStrength/Value UILabel", "bonusCurve/Value UILabel",
+				"bonusBall TweenAlpha", "bonusTime TweenAlpha", "bonusStrength TweenAlpha", "bonusCurve TweenAlpha");
+			Panel<PracticeInterfacePanel>(ui._practiceInterfacePanel, Balls("Balls"));
+			if (aSetup != null) aSetup(ui);
+		});
+	}
+
 	/// <summary>A practice or match of aChallenge, as the game creates it, with the interface it needs.</summary>
 	public static GameMode Match(string aChallenge, bool aPractice)
 	{
