@@ -148,6 +148,26 @@ public static class Host
 		return news;
 	}
 
+	/// <summary>
+	/// The interface with the panels that every menu screen reaches: the news ticker, the top bar
+	/// and the menu, and the camera dummies of the menu scene. aSetup adds a screen's own.
+	/// </summary>
+	public static InterfaceScript Screens(Action<InterfaceScript> aSetup = null)
+	{
+		foreach (string dummy in new[] { "MenuCamera_Dummy", "TitleCamera_Dummy", "CustomizePlayerCamera_Dummy" })
+			new GameObject(dummy).AddComponent<TweenPosition>();
+		return Interface(ui => {
+			News(ui);
+			ui._informationPanel.name = "InformationPanel";
+			Panel<InformationPanel>(ui._informationPanel, "TopBar/ProfileButton/NameLabel UILabel", "TopBar/Menu/Cash/CashButton UILabel",
+				"TopBar/Menu/Coins/CoinsButton UILabel", "TopBar/Header/HeaderLabel UILabel");
+			Panel<MenuPanel>(ui._menuPanel, "VersionLabel UILabel", "LogoContainer", "menuButtons/MenuAchievementsButton/TrophyIcon UISprite",
+				"collectCoinsButton BoxCollider UIButton", "collectCoinsLabel UILabel");
+			Parts(ui._dialoguePanel, "DialogueFreeBundle TweenScale", "DialoguePractice TweenScale", "DialogueNotEnoughCoins TweenScale");
+			if (aSetup != null) aSetup(ui);
+		});
+	}
+
 	/// <summary>Five shot icons under aParent, Ball1 to Ball5 with their HitIcon.</summary>
 	public static string[] Balls(string aParent)
 	{

@@ -96,6 +96,18 @@ public class OnlineTests : IDisposable
 	}
 
 	[Fact]
+	public void ASignInAgainstAFreshServerLeavesNoServerMessage()
+	{
+		Online();
+		GameData.serverMessage = null;
+		SELLEREXUserManager.AddSELLEREXUser(42, true);
+		Engine.Run(0.5f);
+		Assert.Contains(Host.Log, l => l.Contains("GetCustomDataCallback"));
+		Assert.Null(GameData.serverMessage);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
 	public void APortalUsersProfileStatisticsAndAwardsComeFromTheServer()
 	{
 		Online();
