@@ -163,7 +163,7 @@ public static class Host
 				"TopBar/Menu/Coins/CoinsButton UILabel", "TopBar/Header/HeaderLabel UILabel");
 			Panel<MenuPanel>(ui._menuPanel, "VersionLabel UILabel", "LogoContainer", "menuButtons/MenuAchievementsButton/TrophyIcon UISprite",
 				"collectCoinsButton BoxCollider UIButton", "collectCoinsLabel UILabel");
-			Parts(ui._dialoguePanel, "DialogueFreeBundle TweenScale", "DialoguePractice TweenScale", "DialogueNotEnoughCoins TweenScale");
+			Parts(ui._dialoguePanel, "DialogueFreeBundle TweenScale", "DialoguePractice TweenScale", "DialogueNotEnoughEuroCoins TweenScale");
 			if (aSetup != null) aSetup(ui);
 		});
 	}
