@@ -7,7 +7,7 @@ public class ChallengeTests
 {
 	private static InterfaceScript Interface()
 	{
-		return Host.MatchInterface(ui => Host.News(ui));
+		return Host.MatchInterface();
 	}
 
 	[Theory]
@@ -116,11 +116,11 @@ public class ChallengeTests
 	{
 		Host.Boot();
 		Interface();
-		Scripts.interfaceScript._currenciesPanel.AddComponent<CurrenciesPanel>();
 		SELLEREXUserManager.AddSELLEREXUsersFromPoules();
 		SELLEREXUserManager.SetMainOpponent(SELLEREXUserManager.users[1]);
 		SELLEREXUserManager.users[1].BuildLocalMatchData("FreeKick1", "Easy");
 		TournamentManager.CreateTournament(Data.Shared["Tournaments"].d["Tournament1"].d).state = aFinal ? TOURNAMENT_STATE.FINAL : TOURNAMENT_STATE.QUARTERFINAL;
+		GameData.coinTossUserStart = true;
 		GameModeManager.StoreGameMode("FreeKick1", false);
 		GameMode match = GameModeManager.CreateGameMode();
 		match.ChangeOtherPlayers(match.players[0]);

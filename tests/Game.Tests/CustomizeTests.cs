@@ -11,7 +11,7 @@ public class CustomizeTests
 		new GameObject("SoccerPlayerMale_Dummy");
 		new GameObject("SoccerPlayerFemale_Dummy");
 		InterfaceScript ui = Host.Screens(u => {
-			List<string> parts = new List<string> { ". TweenAlpha", "ShirtnumberLabel UILabel", "LeftButton", "RightButton", "CountryContainer/CountryLeftButton UISprite BoxCollider",
+			List<string> parts = new List<string> { "ShirtnumberLabel UILabel", "LeftButton", "RightButton", "CountryContainer/CountryLeftButton UISprite BoxCollider",
 				"CountryContainer/CountryRightButton UISprite BoxCollider", "SexContainer/MaleButton UISprite", "SexContainer/FemaleButton UISprite" };
 			for (int i = 0; i < 9; i++) parts.AddRange(new[] { "CountryContainer/CountryButton" + i + " UISprite", "CountryContainer/CountryButton" + i + "/Icon UISprite", "CountryContainer/CountryButton" + i + "/Label UILabel" });
 			Host.Panel<CustomizePlayerPanel>(u._customizePlayerPanel, parts.ToArray());

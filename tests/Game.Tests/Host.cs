@@ -45,6 +45,7 @@ public static class Host
 		Data.quality = "Fantastic";
 		Data.muteAllSound = false;
 		Data.sfx = Data.music = true;
+		UnityEngine.Random.InitState(0);
 		Program.Main(new[] { "1", aFolder });
 	}
 
@@ -56,7 +57,8 @@ public static class Host
 	}
 
 	/// <summary>
-	/// The "Interface" object with its camera, and a blank inactive object for each panel field.
+	/// The "Interface" object with its camera, and a blank inactive object for each panel field,
+	/// with the tween that opens and closes it.
 	/// aSetup adds what a test needs to the panels before the interface wakes; the script itself
 	/// stays disabled, so it does not start the menus.
 	/// </summary>
@@ -74,6 +76,7 @@ public static class Host
 			if (field.FieldType != typeof(GameObject)) continue;
 			GameObject panel = new GameObject(field.Name);
 			panel.SetActive(false);
+			panel.AddComponent<TweenAlpha>().enabled = false;
 			field.SetValue(ui, panel);
 		}
 		if (aSetup != null) aSetup(ui);
@@ -145,7 +148,17 @@ public static class Host
 		NewsTickerPanel news = Panel<NewsTickerPanel>(anUI._newsTickerPanel, "news/Background");
 		news.newsItem = Prefab("NewsItem", ". DestroyAfterTime", "Icon UISprite TweenColor", "IconAvatar UITexture TweenColor", "Border",
 			"Label UILabel TweenAlpha TypewriterEffect Blink", "Background BoxCollider UIButtonMessage UIButton");
+		news.newsItem.tag = "NewsDynamic";
 		return news;
+	}
+
+	/// <summary>The news item on show, or null.</summary>
+	public static Transform NewsItem()
+	{
+		Transform news = Scripts.interfaceScript.newsTickerPanelScript.news.transform;
+		for (int i = news.childCount - 1; i >= 0; i--)
+			if (news.GetChild(i).gameObject.tag == "NewsDynamic") return news.GetChild(i);
+		return null;
 	}
 
 	/// <summary>
@@ -168,6 +181,31 @@ public static class Host
 		});
 	}
 
+	/// <summary>The tournament cards with their prefab, the how-to and the knock-out brackets.</summary>
+	public static TournamentPanel Tournaments(InterfaceScript ui)
+	{
+		ui._tournamentPanel.name = "TournamentPanel";
+		TournamentPanel panel = Panel<TournamentPanel>(ui._tournamentPanel, "LeftButton BoxCollider", "LeftTournamentButton BoxCollider", "RightButton BoxCollider",
+			"RightTournamentButton BoxCollider", "ClippedPanel", "PlayTournamentButton UIButton BoxCollider", "PlayTournamentButton/CostLabel UILabel");
+		panel.TournamentButtonPrefab = Prefab("TournamentButton", ". TweenPosition TweenScale TweenRotation UIPanel", "EventNameLabel UILabel UILocalize",
+			"FeeAmntLabel UILabel", "RewardLabel UILabel", "Icon UISprite", "Icon/LockedLabel UILabel", "GameModeIcon UISprite", "ShieldFront UITexture", "ShieldBack UITexture");
+		ui._howToPlayPanel.name = "HowToPlayPanel";
+		Panel<HowToPlayPanel>(ui._howToPlayPanel, ". TweenRotation", "PanelContainer/HowToBG/DescriptionLabel UILabel UILocalize", "PanelContainer/HowToBG/EventNameLabel UILabel UILocalize");
+		List<string> parts = new List<string> { "TournamentInfo/TournamentLabel UILabel", "TournamentInfo/TrophySprite UISprite", "KnockOutBackButton",
+			"KnockOutPlayButton BoxCollider", "CoinToss/CoinParticles", "CoinToss/CoinTossResult UISprite", "CoinToss/StatusLabel UILabel" };
+		string[] rounds = { "QuarterFinal", "QuarterFinal", "QuarterFinal", "QuarterFinal", "SemiFinal", "SemiFinal", "Final" };
+		for (int bracket = 0; bracket < 7; bracket++)
+		{
+			string path = rounds[bracket] + "/Bracket" + bracket;
+			parts.AddRange(new[] { path + "/VSLabel", path + "/StatusLabel UILabel" });
+			foreach (string player in new[] { path + "/Player0", path + "/Player1" })
+				parts.AddRange(new[] { player + "/Avatar/Background UISprite", player + "/Avatar/Face UISprite", player + "/Avatar/Number UILabel",
+					player + "/AvatarOverlay UISprite", player + "/LevelLabel UILabel", player + "/NameLabel UILabel", player + "/Star" });
+		}
+		Panel<KnockOutPanel>(ui._knockOutPanel, parts.ToArray());
+		return panel;
+	}
+
 	/// <summary>Five shot icons under aParent, Ball1 to Ball5 with their HitIcon.</summary>
 	public static string[] Balls(string aParent)
 	{
@@ -176,10 +214,13 @@ public static class Host
 		return parts.ToArray();
 	}
 
-	/// <summary>The interface with what a match's overlay, comments and practice overlay look up.</summary>
+	/// <summary>
+	/// The menu screens, with what a match's overlay, comments, results and the practice overlay
+	/// and results look up.
+	/// </summary>
 	public static InterfaceScript MatchInterface(Action<InterfaceScript> aSetup = null)
 	{
-		return Interface(ui => {
+		return Screens(ui => {
 			InterfacePanel panel = Panel<InterfacePanel>(ui._interfacePanel, "playerTimer/FillSprite UISprite", "opponentTimer/FillSprite UISprite",
 				"playerTimer Blink UISprite", "opponentTimer Blink UISprite", "roundLabel UILabel Blink", "Score/ScoreValue UILabel",
 				"OpponentScore/ScoreValue UILabel", "PlayerBoostContainer", "OpponentBoostContainer", "Hits",
@@ -191,6 +232,21 @@ public static class Host
 				"bonusBall/Value UILabel", "bonusTime/Value UILabel", "bonusStrength/Value UILabel", "bonusCurve/Value UILabel",
 				"bonusBall TweenAlpha", "bonusTime TweenAlpha", "bonusStrength TweenAlpha", "bonusCurve TweenAlpha");
 			Panel<PracticeInterfacePanel>(ui._practiceInterfacePanel, Balls("Balls"));
+			Panel<PracticeResultsPanel>(ui._practiceResultsPanel, "playForRealUpsellButton TweenScale");
+			Parts(ui._practiceResultsPanel, Balls("balls"));
+			Panel<CurrenciesPanel>(ui._currenciesPanel);
+			List<string> results = new List<string> { "PanelContainer/QuickMatchButtons", "PanelContainer/TournamentLoseButtons", "PanelContainer/TournamentWinButtons",
+				"PanelContainer/SubmitScoreButtons", "PanelContainer/TournamentNextRoundButtons/NextRoundContainer/NextRoundButton/Label UILabel",
+				"PanelContainer/Bet/CoinSprite", "PanelContainer/Bet/CoinAmntLabel UILabel", "PanelContainer/ScoreComment UILabel",
+				"pitchBonus/Icon UISprite", "pitchBonus/ScoreValue UILabel", "AIpitchBonus/Icon UISprite", "AIpitchBonus/ScoreValue UILabel",
+				"coinParticlesLeft ParticleSystem", "coinParticlesRight ParticleSystem", "tournamentCupSprite UISprite" };
+			foreach (string side in new[] { "PanelContainer/PlayerPanel", "PanelContainer/OpponentPanel" })
+			{
+				results.AddRange(new[] { side + "/Score/ScoreValue UILabel", side + "/Score Blink", side + "/Balls Blink", side + "/Won" });
+				results.AddRange(Balls(side + "/Balls"));
+			}
+			Panel<ResultsPanel>(ui._resultsPanel, results.ToArray());
+			Tournaments(ui);
 			if (aSetup != null) aSetup(ui);
 		});
 	}

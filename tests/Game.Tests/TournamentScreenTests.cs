@@ -10,27 +10,7 @@ public class TournamentScreenTests
 		Host.Boot();
 		TournamentManager.lastSelectedTournament = -1;
 		TournamentPanel panel = null;
-		anUI = Host.Screens(ui => {
-			ui._tournamentPanel.name = "TournamentPanel";
-			panel = Host.Panel<TournamentPanel>(ui._tournamentPanel, "LeftButton BoxCollider", "LeftTournamentButton BoxCollider", "RightButton BoxCollider",
-				"RightTournamentButton BoxCollider", "ClippedPanel", "PlayTournamentButton UIButton BoxCollider", "PlayTournamentButton/CostLabel UILabel");
-			panel.TournamentButtonPrefab = Host.Prefab("TournamentButton", ". TweenPosition TweenScale TweenRotation UIPanel", "EventNameLabel UILabel UILocalize",
-				"FeeAmntLabel UILabel", "RewardLabel UILabel", "Icon UISprite", "Icon/LockedLabel UILabel", "GameModeIcon UISprite", "ShieldFront UITexture", "ShieldBack UITexture");
-			ui._howToPlayPanel.name = "HowToPlayPanel";
-			Host.Panel<HowToPlayPanel>(ui._howToPlayPanel, ". TweenRotation", "PanelContainer/HowToBG/DescriptionLabel UILabel UILocalize", "PanelContainer/HowToBG/EventNameLabel UILabel UILocalize");
-			List<string> parts = new List<string> { "TournamentInfo/TournamentLabel UILabel", "TournamentInfo/TrophySprite UISprite", "KnockOutBackButton",
-				"KnockOutPlayButton BoxCollider", "CoinToss/CoinParticles", "CoinToss/CoinTossResult UISprite", "CoinToss/StatusLabel UILabel" };
-			string[] rounds = { "QuarterFinal", "QuarterFinal", "QuarterFinal", "QuarterFinal", "SemiFinal", "SemiFinal", "Final" };
-			for (int bracket = 0; bracket < 7; bracket++)
-			{
-				string path = rounds[bracket] + "/Bracket" + bracket;
-				parts.AddRange(new[] { path + "/VSLabel", path + "/StatusLabel UILabel" });
-				foreach (string player in new[] { path + "/Player0", path + "/Player1" })
-					parts.AddRange(new[] { player + "/Avatar/Background UISprite", player + "/Avatar/Face UISprite", player + "/Avatar/Number UILabel",
-						player + "/AvatarOverlay UISprite", player + "/LevelLabel UILabel", player + "/NameLabel UILabel", player + "/Star" });
-			}
-			Host.Panel<KnockOutPanel>(ui._knockOutPanel, parts.ToArray());
-		});
+		anUI = Host.Screens(ui => panel = Host.Tournaments(ui));
 		anUI.OnButton("TournamentButton");
 		Engine.Run(2f);
 		return panel;
