@@ -142,13 +142,15 @@ public static class Host
 		return prefab;
 	}
 
-	/// <summary>The news ticker with its item prefab.</summary>
+	/// <summary>The news ticker with its item prefab, whose effects the ticker switches on.</summary>
 	public static NewsTickerPanel News(InterfaceScript anUI)
 	{
 		NewsTickerPanel news = Panel<NewsTickerPanel>(anUI._newsTickerPanel, "news/Background");
 		news.newsItem = Prefab("NewsItem", ". DestroyAfterTime", "Icon UISprite TweenColor", "IconAvatar UITexture TweenColor", "Border",
 			"Label UILabel TweenAlpha TypewriterEffect Blink", "Background BoxCollider UIButtonMessage UIButton");
 		news.newsItem.tag = "NewsDynamic";
+		foreach (Behaviour effect in news.newsItem.GetComponentsInChildren<Behaviour>(true)) effect.enabled = effect is UIWidget || effect is UIButton || effect is UIButtonMessage;
+		news.newsItem.transform.Find("Background").GetComponent<UIButtonMessage>().functionName = "OnButton";
 		return news;
 	}
 

@@ -120,4 +120,139 @@ public class MenuTests
 		Assert.Equal(new Vector3(290, -120, 1), avatars.GetChild(14).localPosition);
 		Assert.Empty(Host.Errors);
 	}
+
+	private static string News()
+	{
+		return Host.NewsItem().Find("Label").GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void TheNewsItemsFollowOneAnotherAndAClickSendsItsButtonToTheInterface()
+	{
+		Host.Boot();
+		GameData.firstTimeUser = false;
+		InterfaceScript ui = Host.Screens();
+		ui.enabled = true;
+		Engine.Run(5f);
+		Assert.Equal(Localization.Get("NewsFromServerPlaceholderLabel"), News());
+		Engine.Run(6f);
+		Assert.Equal(Localization.Get("FollowUsOnTwitterLabel"), News());
+		Engine.Run(6f);
+		Assert.Equal(Localization.Get("FacebookVisitPageLabel"), News());
+
+		Host.NewsItem().Find("Background").SendMessage("OnClick");
+		Assert.Contains("[InterfaceScript] OnButton received: FacebookVisitPageButton", Host.Log);
+		Assert.Contains("[Engine] OpenURL " + Localization.Get("FacebookURL"), Host.Log);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void WorldRankingSendsTheUsersScoreToThePortal()
+	{
+		InterfaceScript ui = Menu();
+		SELLEREXUserManager.mainUser.profile.level_progress = 1234;
+		ui.OnButton("WorldRankingButton");
+		Assert.True(ui._overlayPanel.activeSelf);
+		Assert.Contains(Host.Log, l => l.Contains("SaveHighscore(1234, 1, " + Localization.Get("WorldRankingLeaderboardsLabel") + ")"));
+		Engine.Run(0.5f);
+		Assert.False(ui._overlayPanel.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void GooglePlayNotSignedInShowsItsNews()
+	{
+		InterfaceScript ui = Menu();
+		ui.OnButton("GooglePlayButton");
+		Engine.Run(0.5f);
+		Assert.False(ZennodorGooglePlayGames.instance.authenticated);
+		Assert.Equal(Localization.Get("AuthenticationFailedLabel"), News());
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheDKeyOpensTheDebugPanelOnlyInDebug()
+	{
+		InterfaceScript ui = Menu();
+		Input.keysUp.Add(KeyCode.D);
+		Engine.Step();
+		Assert.False(ui._debugPanel.activeSelf);
+		Data.debug = true;
+		try
+		{
+			Engine.Step();
+			Assert.True(ui._debugPanel.activeSelf);
+		}
+		finally { Data.debug = false; }
+	}
+
+	private static InterfaceScript Profiles()
+	{
+		return Menu(ui => {
+			Host.Panel<ProfilePanel>(ui._profilePanel, "PanelContainer/PlayerAvatar/Background UISprite", "PanelContainer/PlayerAvatar/Face UISprite",
+				"PanelContainer/PlayerAvatar/Number UILabel", "PanelContainer/PlayerAvatar UserIcon", "PanelContainer/PlayerInfoPanel/NameLabel UILabel",
+				"PanelContainer/PlayerInfoPanel/IDLabel UILabel", "PanelContainer/PlayerInfoPanel/PlayerExpLabel UILabel", "PanelContainer/PlayerInfoPanel/ExpFill",
+				"PanelContainer/PlayerInfoPanel/PlayerLevelLabel UILabel", "PanelContainer/PlayerInfoPanel/CoinAmntLabel UILabel",
+				"PanelContainer/PlayerInfoPanel/TotalWinningsAmntLabel UILabel", "PanelContainer/PlayerInfoPanel/CurrentRankLabel UILabel",
+				"PanelContainer/StatisticsPanel/GamesWonAmntLabel UILabel", "PanelContainer/StatisticsPanel/WinPercentageAmntLabel UILabel",
+				"PanelContainer/StatisticsPanel/TournamentsWonAmntLabel UILabel", "PanelContainer/StatisticsPanel/WinStreakAmntLabel UILabel",
+				"PanelContainer/StatisticsPanel/GoalsScoredAmnt UILabel", "PanelContainer/Buttons/AchievementButton", "PanelContainer/Achievements/Achievement0 UISprite",
+				"PanelContainer/Achievements/Achievement1 UISprite", "PanelContainer/Achievements/Achievement2 UISprite", "PanelContainer/Achievements/Achievement3 UISprite");
+			ui._achievementPanel.name = "AchievementPanel";
+			Host.Panel<AchievementPanel>(ui._achievementPanel, "PanelContainer/LastPageButton BoxCollider", "PanelContainer/NextPageButton BoxCollider",
+				"PanelContainer/AchievementContent/PageNrLabel UILabel").AchievementPrefab = Host.Prefab("Achievement", "Icon UISprite", "StarIcon UISprite", "TitleLabel UILabel", "DescriptionLabel UILabel");
+			ui._achievementPanel.GetComponent<AchievementPanel>().AchievementPrefab.tag = "InterfaceDynamic";
+		});
+	}
+
+	[Fact]
+	public void ThePlayerAndOpponentAvatarsOpenTheirProfiles()
+	{
+		InterfaceScript ui = Profiles();
+		SELLEREXUserDetails user = SELLEREXUserManager.mainUser;
+		user.profile.level_progress = 3000;
+		user.inventory.coins = 321;
+		ui.OnButton("PlayerAvatar");
+		Transform info = ui._profilePanel.transform.Find("PanelContainer/PlayerInfoPanel");
+		Assert.Equal(user.profile.team, info.Find("NameLabel").GetComponent<UILabel>().text);
+		Assert.Equal("2", info.Find("PlayerLevelLabel").GetComponent<UILabel>().text);
+		Assert.Equal("321:coin:", info.Find("CoinAmntLabel").GetComponent<UILabel>().text);
+
+		ui.OnButton("BackButton");
+		Engine.Run(1.5f);
+		SELLEREXUserManager.AddSELLEREXUsersFromPoules();
+		SELLEREXUserDetails opponent = SELLEREXUserManager.mainOpponent;
+		opponent.statistics.games_won = 2;
+		opponent.statistics.games_played = 3;
+		ui.OnButton("OpponentAvatar");
+		Assert.Equal(opponent.profile.team, info.Find("NameLabel").GetComponent<UILabel>().text);
+		Assert.Equal("2 of 3", ui._profilePanel.transform.Find("PanelContainer/StatisticsPanel/GamesWonAmntLabel").GetComponent<UILabel>().text);
+		Assert.False(info.Find("CoinAmntLabel").gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void TheAchievementsPageThroughTheTableAndStarThoseHeld()
+	{
+		InterfaceScript ui = Profiles();
+		string held = AchievementManager.GetAwardNameByID(AchievementManager.ESFAchievements[1]);
+		SELLEREXUserManager.mainUser.achievements.Add(held);
+		ui.OnButton("MenuAchievementsButton");
+		Engine.Run(1f);
+		Transform content = ui._achievementPanel.transform.Find("PanelContainer/AchievementContent");
+		List<string> stars = new List<string>();
+		foreach (Transform card in content) if (card.name.Contains("(Clone)")) stars.Add(card.Find("StarIcon").GetComponent<UISprite>().spriteName);
+		Assert.Equal(new List<string> { "StarEmpty", "Star", "StarEmpty", "StarEmpty", "StarEmpty" }, stars);
+		Assert.Equal("1/2", content.Find("PageNrLabel").GetComponent<UILabel>().text);
+
+		ui._achievementPanel.SendMessage("OnButton", ui._achievementPanel.transform.Find("PanelContainer/NextPageButton").gameObject);
+		Engine.Run(1f);
+		Assert.Equal("2/2", content.Find("PageNrLabel").GetComponent<UILabel>().text);
+		List<string> titles = new List<string>();
+		foreach (Transform card in content) if (card.name.Contains("(Clone)")) titles.Add(card.Find("TitleLabel").GetComponent<UILabel>().text);
+		Assert.Equal(Localization.Get("AchievementEuro6"), titles[0]);
+		Assert.Equal(5, titles.Count);
+		Assert.False(ui._achievementPanel.transform.Find("PanelContainer/NextPageButton").gameObject.activeSelf);
+		Assert.Empty(Host.Errors);
+	}
 }
