@@ -255,4 +255,47 @@ public class MenuTests
 		Assert.False(ui._achievementPanel.transform.Find("PanelContainer/NextPageButton").gameObject.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
+
+	[Fact]
+	public void TheOnlineEditionLoadsToTheTitleACancelledLogInComesBackAndPracticeOpens()
+	{
+		Host.Boot();
+		GameData.dorteDor = false;
+		try
+		{
+			new GameObject("LoadingCamera_Dummy");
+			new GameObject("PracticeCamera_Dummy").AddComponent<TweenPosition>();
+			InterfaceScript ui = Host.Screens(u => {
+				Host.Panel<LoadingPanel>(u._loadingPanel, "LoadingBar/Fill UISprite TweenWidth", "LoadingBar/Label UILabel");
+				u._titlePanel.name = "TitlePanel";
+				Host.Panel<TitlePanel>(u._titlePanel, "PlayButtonContainer/LogInButton BoxCollider", "PracticeButtonContainer/PracticeButton BoxCollider");
+				u._practicePanel.name = "PracticePanel";
+				Host.Panel<PracticePanel>(u._practicePanel, "PracticeQuickMatchContainer/PracticeQuickMatchButton BoxCollider", "PracticeAirTargetContainer/PracticeAirTargetButton BoxCollider",
+					"PracticePassContainer/PracticePassTargetButton BoxCollider", "PracticeLongBallContainer/PracticeLongBallButton BoxCollider",
+					"PracticeCrossBarContainer/PracticeCrossBarTargetButton BoxCollider");
+			});
+			ui.enabled = true;
+			Engine.Run(7f);
+			Assert.True(ui._titlePanel.activeSelf);
+			Assert.False(ui._loadingPanel.activeSelf);
+			Assert.False(ui._menuPanel.activeSelf);
+			Assert.Equal(InterfaceScript.curPanel.TITLE, InterfaceScript._panel);
+
+			ui.OnButton("LogInButton");
+			Assert.True(ui._loadingPanel.activeSelf);
+			Engine.Run(4f);
+			Assert.Null(GameData.userDetails);
+			Assert.True(ui._titlePanel.activeSelf);
+			Assert.False(ui._loadingPanel.activeSelf);
+
+			ui.OnButton("PracticeButton");
+			Engine.Run(1.5f);
+			Assert.True(ui._practicePanel.activeSelf);
+			Assert.False(ui._titlePanel.activeSelf);
+			Assert.True(ui.practiceMode);
+			Assert.Equal(InterfaceScript.curPanel.PRACTICE, InterfaceScript._panel);
+			Assert.Empty(Host.Errors);
+		}
+		finally { GameData.dorteDor = true; }
+	}
 }
