@@ -30,6 +30,13 @@ public class TournamentScreenTests
 		Assert.Equal(data, aPanel.tournamentData);
 	}
 
+	/// <summary>An arrow press, and the slide that follows.</summary>
+	private static void Slide(TournamentPanel aPanel, string anArrow)
+	{
+		aPanel.SendMessage("OnButton", aPanel.transform.Find(anArrow).gameObject);
+		Engine.Run(2f);
+	}
+
 	[Fact]
 	public void TheCardsShowFeeAndLockAndSlidingKeepsTheMiddleCardInStep()
 	{
@@ -38,24 +45,16 @@ public class TournamentScreenTests
 		AssertMiddleCard(panel, 1, true);
 		Assert.Equal("Level 9", panel.transform.Find("ClippedPanel/10/Icon/LockedLabel").GetComponent<UILabel>().text);
 
-		GameObject left = panel.transform.Find("LeftButton").gameObject;
-		panel.SendMessage("OnButton", left);
-		Engine.Run(2f);
+		Slide(panel, "LeftButton");
 		AssertMiddleCard(panel, 10, false);
-		panel.SendMessage("OnButton", left);
-		Engine.Run(2f);
+		Slide(panel, "LeftButton");
 		AssertMiddleCard(panel, 9, false);
-
-		GameObject right = panel.transform.Find("RightButton").gameObject;
-		panel.SendMessage("OnButton", right);
-		Engine.Run(2f);
-		panel.SendMessage("OnButton", right);
-		Engine.Run(2f);
+		Slide(panel, "RightButton");
+		Slide(panel, "RightButton");
 		AssertMiddleCard(panel, 1, true);
-		panel.SendMessage("OnButton", right);
-		Engine.Run(2f);
+		Slide(panel, "RightButton");
 		AssertMiddleCard(panel, 2, false);
-		Assert.True(left.GetComponent<BoxCollider>().enabled);
+		Assert.True(panel.transform.Find("LeftButton").GetComponent<BoxCollider>().enabled);
 		Assert.Empty(Host.Errors);
 	}
 
