@@ -245,13 +245,13 @@ public class BallScript : MonoBehaviour
 		//Check to see if clicked on UI element
 		Ray ray = interfaceCamera.GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
 		hitData = Physics.RaycastAll(ray, 350f, layerMask);
-		if(hitData.Length > 0)
+		if(!dragging && hitData.Length > 0)
 		{
 			//Disable kicking when clicking on anything but zones
 			foreach(RaycastHit hit in hitData)
 			{
-				// A press over any UI collider on layer 8 whose name does not contain "Zone"
-				// blocks kick input for this frame.
+				// Before a drag starts, a press over any UI collider on layer 8 whose name does
+				// not contain "Zone" blocks kick input for this frame.
 				if (!hit.collider.gameObject.name.Contains("Zone"))
 				{
 					return;
@@ -340,6 +340,8 @@ public class BallScript : MonoBehaviour
 			allowInput = false;
 
 			ProcessData();
+			// The kick animation needs the launch height now; ShootBall works out the same yOffset.
+			heightAsPercentage = Mathf.Min(1, Mathf.Max(0, data.mostUpVector.y - data.mostDownVector.y - clickRange * 1.5f) / 450) * ballMultipliers.heightMultiplier;
 
 			GameData.gameMode.gameModeScript.timerActive = false;
 
@@ -476,9 +478,9 @@ public class BallScript : MonoBehaviour
 			allowInput = false;
 			state = State.WAITING_SHOOT_AI;
 
-			// A zero stored force means there is no shot to replay, so the ball goes straight to
-			// result checking and will end by timeout or collision.
-			if (force == Vector3.zero)
+			// A stored shot without offsets or time means there is no shot to replay, so the ball
+			// goes straight to result checking and will end by timeout or collision.
+			if (xOffset == 0 && yOffset == 0 && totalTime == 0)
 			{
 				state = State.DONE;
 			}
@@ -1434,9 +1436,8 @@ public class BallScript : MonoBehaviour
 
 				Vector3 ballScreenPosition = activeCamera.GetComponent<Camera>().WorldToScreenPoint(gameObject.transform.position);
 				int xPosition = (int)ballScreenPosition.x - scaledWidth;
-				// Converts bottom-left screen y to top-left GUI y, assuming the screen is 640 px
-				// tall.
-				int yPosition = 640 - (int)ballScreenPosition.y - scaledHeight;
+				// Converts bottom-left screen y to top-left GUI y.
+				int yPosition = Screen.height - (int)ballScreenPosition.y - scaledHeight;
 
 				GUI.DrawTexture(new Rect(xPosition, yPosition, textureCircle.width * scale, textureCircle.height * scale), textureCircle);
 			}
@@ -1451,8 +1452,8 @@ public class BallScript : MonoBehaviour
 				Vector3 mousePosition = mousePositions[i];
 				Vector3 mouseNextPosition = mousePositions[i + 1];
 
-				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(640 - mousePosition.y));
-				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(640 - mouseNextPosition.y));
+				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(Screen.height - mousePosition.y));
+				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(Screen.height - mouseNextPosition.y));
 
 				if (i % 2 == 0)
 				{
@@ -1478,8 +1479,8 @@ public class BallScript : MonoBehaviour
 				Vector3 mousePosition = mousePositions[0];
 				Vector3 mouseNextPosition = mousePositions[mousePositions.Count - 1];
 
-				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(640 - mousePosition.y));
-				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(640 - mouseNextPosition.y));
+				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(Screen.height - mousePosition.y));
+				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(Screen.height - mouseNextPosition.y));
 
 				GUIHelper.DrawLine(startPosition, endPosition, Color.green, 2);
 
@@ -1487,15 +1488,15 @@ public class BallScript : MonoBehaviour
 				mousePosition = mousePositions[0];
 				mouseNextPosition = mousePosition;
 				mouseNextPosition.y = mousePositions[mousePositions.Count - 1].y;
-				startPosition = new Vector2(mousePosition.x, Mathf.Abs(640 - mousePosition.y));
-				endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(640 - mouseNextPosition.y));
+				startPosition = new Vector2(mousePosition.x, Mathf.Abs(Screen.height - mousePosition.y));
+				endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(Screen.height - mouseNextPosition.y));
 
 				GUIHelper.DrawLine(startPosition, endPosition, Color.magenta, 2);
 
 				//Hip vector - magenta
 				float width = Mathf.Abs(startPosition.y - endPosition.y);
-				startPosition = new Vector2(mousePosition.x, Mathf.Abs(640 - mousePosition.y));
-				endPosition = new Vector2(mousePosition.x + width, Mathf.Abs(640 - mousePosition.y));
+				startPosition = new Vector2(mousePosition.x, Mathf.Abs(Screen.height - mousePosition.y));
+				endPosition = new Vector2(mousePosition.x + width, Mathf.Abs(Screen.height - mousePosition.y));
 
 				GUIHelper.DrawLine(startPosition, endPosition, Color.magenta, 2);
 			}
@@ -1513,8 +1514,8 @@ public class BallScript : MonoBehaviour
 
 				forwardHeight = (this.endPosition - this.startPosition).magnitude;
 				Vector3 mouseNextPosition = mousePositions[0] + power * forwardHeight;
-				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(640 - mousePosition.y));
-				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(640 - mouseNextPosition.y));
+				Vector2 startPosition = new Vector2(mousePosition.x, Mathf.Abs(Screen.height - mousePosition.y));
+				Vector2 endPosition = new Vector2(mouseNextPosition.x, Mathf.Abs(Screen.height - mouseNextPosition.y));
 
 				GUIHelper.DrawLine(startPosition, endPosition, Color.blue, 2);
 			}
@@ -1529,7 +1530,7 @@ public class BallScript : MonoBehaviour
 				int scaledHeight = (int)(iconTexture.height * scale * 0.5f);
 
 				int xPosition = (int)data.tippingPoint.x - scaledWidth;
-				int yPosition = 640 - (int)data.tippingPoint.y - scaledHeight;
+				int yPosition = Screen.height - (int)data.tippingPoint.y - scaledHeight;
 
 				GUI.DrawTexture(new Rect(xPosition, yPosition, iconTexture.width * scale, iconTexture.height * scale), iconTexture);
 			}

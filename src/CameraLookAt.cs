@@ -45,7 +45,7 @@ public class CameraLookAt : MonoBehaviour
             aDifference.y = base.gameObject.transform.position.y;
             // Each frame moves 30% of the way toward the ball's position at camera height, so the
             // camera pans but never tilts.
-            target.transform.position = Vector3.Slerp(target.transform.position, aDifference, 0.3f);
+            target.transform.position = Vector3.Lerp(target.transform.position, aDifference, 0.3f);
 
             float aDistance = (ball.transform.position - base.gameObject.transform.position).magnitude;
             // Distance is clamped at 25 units: e.g. 10 units gives 0.4 and 40 units gives 1.0.

@@ -121,8 +121,8 @@ public static class ESFDataBase
 		
 		List<string> vFilePaths = new List<string>();
 		// Shots are drawn without replacement, so the list must hold at least anAmount entries.
-		// Only levels up to 3 are padded to that size, and padded duplicates can return the same
-		// path twice.
+		// SortDetailsOnLevel pads it to that size, and padded duplicates can return the same path
+		// twice.
 		for(int i = 0; i < anAmount; i++)
 		{
 			LocalShotDetails vDetails = vLocalShotDetails[UnityEngine.Random.Range(0, vLocalShotDetails.Count)];
@@ -134,7 +134,8 @@ public static class ESFDataBase
 
 	/// <summary>
 	/// Levels 1–2 keep shots with at most 3 goals, and level 3 allows up to 4. If none qualify, the
-	/// cap rises by one, for example 3 becomes 4. If still none qualify, the full list is returned.
+	/// cap rises by one, for example 3 becomes 4. If still none qualify, the full list is kept, as
+	/// it is above level 3. A list shorter than aMinimumAmount is padded with repeats.
 	/// </summary>
 	static List<LocalShotDetails> SortDetailsOnLevel(List<LocalShotDetails> aLocalShotDetails, int aLevel, int aMinimumAmount)
 	{
@@ -147,7 +148,7 @@ public static class ESFDataBase
 		if(aLevel > 3)
 		{
 			Debug.Log("<color=yellow>[ESFDataBase] SortDetailsOnLevel() Level was equal or larger than 3. No sorting</color>");
-			return aLocalShotDetails;
+			vCap = int.MaxValue;
 		}
 
 		Debug.Log("<color=yellow>[ESFDataBase] SortDetailsOnLevel() Level was: " + aLevel + ". Goal cap was: " + vCap + ".</color>");
@@ -175,7 +176,7 @@ public static class ESFDataBase
 			if(vSortedList.Count == 0)
 			{
 				Debug.Log("<color=yellow>[ESFDataBase] SortDetailsOnLevel() Even after upping the cap we have a list with no entries. Return original list. This is it, buddy!</color>");
-				return aLocalShotDetails;
+				vSortedList = new List<LocalShotDetails>(aLocalShotDetails);
 			}
 		}
 

@@ -436,11 +436,12 @@ public class GameMode
 	}
 
 	/// <summary>
-	/// Both cheats mark every player done so NextShot goes straight to the results. The lose cheat
-	/// needs a second player.
+	/// Both cheats mark the match cheated, so it is not saved, and every player done so NextShot
+	/// goes straight to the results. The lose cheat needs a second player.
 	/// </summary>
 	public void CheatMainUserToWin()
 	{
+		cheat 							= true;
 		foreach( Player player in players )
 		{
 			player.playerData.done 		= true;
@@ -457,6 +458,7 @@ public class GameMode
 
 	public void CheatMainUserToLose()
 	{
+		cheat 							= true;
 		foreach( Player player in players )
 		{
 			player.playerData.done 		= true;

@@ -52,9 +52,7 @@ public static class GameModeFunctions
 		{
 			Scripts.audioManager.PlaySFX( "Effects/HitKeeper" + Random.Range(1, 5) );
 
-			// Reparenting always searches for the male palm name, even when the distance check
-			// used the female one.
-			currentBallScript.transform.parent 	= GenericFunctions.Search(PlayerManager.keeper.transform, "SoccerPlayerRPalm");
+			currentBallScript.transform.parent 	= GenericFunctions.Search(PlayerManager.keeper.transform, str);
 			currentBallScript.transform.localPosition = Vector3.zero;
 
 			currentBallScript.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -95,7 +93,7 @@ public static class GameModeFunctions
 		if( results[ 0 ].playerData.hits == results[ 1 ].playerData.hits )
 		{
 			Debug.Log( "Same amount of goals. Sort by score!" );
-			results = GameData.gameMode.players.OrderByDescending( o => o.playerData.score ).ToList();
+			results = results.OrderByDescending( o => o.playerData.hits ).ThenByDescending( o => o.playerData.score ).ToList();
 		}
 		else
 		{

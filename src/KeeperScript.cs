@@ -637,6 +637,8 @@ public class KeeperScript : MonoBehaviour {
         //Reset!
         alwaysCatch = false;
         alwaysMiss = false;
+        noCatchOverride = false;
+        ballCaught = false;
         thinkTime = .26f;
 
         // Every shot starts catchable; a boost added afterwards turns the collider back into a
@@ -685,8 +687,8 @@ public class KeeperScript : MonoBehaviour {
 
         int randomValue = Random.Range(1, 101);
 
-        // Strict less-than, so a percentageValue of 0 never catches.
-        if (randomValue < percentageValue)
+        // A roll of 1 to 100 catches at or under percentageValue, so 0 never catches and 100 always does.
+        if (randomValue <= percentageValue)
         {
             return true;
         }

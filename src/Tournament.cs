@@ -96,7 +96,7 @@ public class Tournament
 		// get random names, FreeKick1 to FreeKick20, because the upper bound is exclusive.
 		if(GameModeManager.gameModeOverride == GameModeManager.GameModeOverrides.ESFTournament)
 		{
-			vChallenge = new List<string>{ anEntry.s };
+			vChallenge = new List<string>{ vChallenge[0] };
 			vChallenge.Add("FreeKick" + UnityEngine.Random.Range(1, 21));
 			vChallenge.Add("FreeKick" + UnityEngine.Random.Range(1, 21));
 		}

@@ -39,8 +39,11 @@ public class ChallengeTests
 		Assert.Empty(Host.Errors);
 	}
 
-	/// <summary>A match against a recorded opponent, who starts, with two PowerShots and always a boost to use.</summary>
-	private static GameMode MatchAgainstAnOpponentWithBoosts()
+	/// <summary>
+	/// A match against a recorded opponent, who starts, with two PowerShots and always a boost to
+	/// use; aFirstShot replaces the swipe of its first recorded shot.
+	/// </summary>
+	private static GameMode MatchAgainstAnOpponentWithBoosts(List<float> aFirstShot = null)
 	{
 		Host.Boot();
 		Random.InitState(1);
@@ -50,6 +53,7 @@ public class ChallengeTests
 		SELLEREXUserDetails opponent = SELLEREXUserManager.users[1];
 		SELLEREXUserManager.SetMainOpponent(opponent);
 		opponent.BuildLocalMatchData("FreeKick1", "Easy");
+		if (aFirstShot != null) opponent.matchData.shotData[0].shot = aFirstShot;
 		opponent.inventory.ResetItemQuantity("PowerShot", 2, false);
 		opponent.inventory.baseChance = opponent.inventory.totalChance = 100;
 		GameData.coinTossUserStart = false;
@@ -78,6 +82,30 @@ public class ChallengeTests
 		Assert.Equal("1", icon.Find("Value").GetComponent<UILabel>().text);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f), icon.GetComponent<UISprite>().color);
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AnOpponentsRecordWithoutAShotIsNotKicked()
+	{
+		GameMode match = MatchAgainstAnOpponentWithBoosts(new List<float> { 0, 0, 0, 0, 0 });
+		Player opponent = match.currentPlayer;
+		Assert.Equal(BallScript.State.DONE, opponent.ballScript.state);
+		Engine.Run(8f);
+		Assert.False(opponent.ballScript.shot);
+	}
+
+	[Fact]
+	public void ACheatedMatchIsNotSaved()
+	{
+		GameMode match = MatchAgainstAnOpponentWithBoosts();
+		TournamentManager.CreateTournament(Data.Shared["Tournaments"].d["Tournament1"].d).state = TOURNAMENT_STATE.QUARTERFINAL;
+		GameData.euroVision = false;
+		try
+		{
+			match.CheatMainUserToWin();
+			Assert.Contains("YOU CHEATED NO SAVING DATA", Host.Log);
+		}
+		finally { GameData.euroVision = true; }
 	}
 
 	[Fact]

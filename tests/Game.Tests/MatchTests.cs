@@ -52,6 +52,46 @@ public class MatchTests
 		Assert.Equal(0, player.userDetails.profile.misc.shotsMissed);
 	}
 
+	/// <summary>Presses the ball, swipes 300 px straight up and lets go over a button of the interface.</summary>
+	[Fact]
+	public void ASwipeReleasedOverAButtonKicksWithTheAnimationOfItsHeight()
+	{
+		Host.Boot();
+		Host.MatchInterface().practiceMode = true;
+		GameModeManager.StoreGameMode("FreeKick1", true);
+		GameMode match = GameModeManager.CreateGameMode();
+		match.ChangeOtherPlayers(match.players[0]);
+		match.SkipIntro();
+		match.gameModeScript.dummies.transform.Find("CameraDummy").position = new Vector3(0f, 2f, -6f);
+		Engine.Run(1f);
+		Player player = match.players[0];
+		Vector3 ball = CameraManager.activeCamera.GetComponent<Camera>().WorldToScreenPoint(player.ball.transform.position);
+		Input.mousePosition = ball;
+		Input.mouseButtonsDown.Add(0);
+		Engine.Step();
+		Input.mouseButtonsDown.Clear();
+		Input.mouseButtons.Add(0);
+		for (int step = 1; step <= 15; step++)
+		{
+			Input.mousePosition = ball + new Vector3(0f, 20f * step, 0f);
+			Engine.Step();
+		}
+		Transform camera = GameObject.Find("Interface").transform.Find("Camera");
+		GameObject button = new GameObject("PauseButton");
+		button.layer = 8;
+		button.transform.position = camera.position + camera.forward * 5f;
+		button.AddComponent<BoxCollider>().size = new Vector3(1000f, 1000f, 1f);
+		Input.mouseButtons.Clear();
+		Input.mouseButtonsUp.Add(0);
+		Engine.Step();
+		Input.mouseButtonsUp.Clear();
+
+		Assert.Equal(BallScript.State.HOLD_SHOOT, player.ballScript.state);
+		Engine.Step();
+		Assert.True(player.player.GetComponent<Animation>()["MalePlayerKick3"].enabled);
+		Assert.Empty(Host.Errors);
+	}
+
 	[Fact]
 	public void ABoostGoesOnABallOnce()
 	{

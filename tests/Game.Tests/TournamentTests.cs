@@ -38,6 +38,7 @@ public class TournamentTests
 			Assert.True(u.inventory.baseChance > 0f);
 		});
 		Assert.InRange(users[1].GetTotalScore()[0], 1, 3);
+		Assert.Equal(8, ESFDataBase.GetMultipleShotData("FreeKick1", "Easy", 8).Count);
 		Assert.Empty(Host.Errors);
 	}
 
