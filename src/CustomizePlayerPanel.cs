@@ -265,12 +265,12 @@ public class CustomizePlayerPanel : MonoBehaviour{
 			CustomizePlayerPanel.team = CustomizePlayerPanel.teams[CustomizePlayerPanel.teamNumber - 1];
 		}
 		CustomizePlayerPanel.skin = CustomizePlayerPanel.skins[CustomizePlayerPanel.skinNumber];
-		// Only the dictionary is copied, so writing Gender, Number and Skin may change the shared
-		// entries if DicEntry is a reference type.
+		// Only the dictionary is copied, so Gender, Number and Skin get entries of their own rather
+		// than changing the shared ones.
 		CustomizePlayerPanel.tempSettings = new Dictionary<string, DicEntry>(Data.Shared["Teams"].d[CustomizePlayerPanel.team].d);
-		CustomizePlayerPanel.tempSettings["Gender"].s = CustomizePlayerPanel.gender;
-		CustomizePlayerPanel.tempSettings["Number"].i = CustomizePlayerPanel.shirtNumber;
-		CustomizePlayerPanel.tempSettings["Skin"].s = CustomizePlayerPanel.skin;
+		CustomizePlayerPanel.tempSettings["Gender"] = new DicEntry(CustomizePlayerPanel.gender);
+		CustomizePlayerPanel.tempSettings["Number"] = new DicEntry(CustomizePlayerPanel.shirtNumber);
+		CustomizePlayerPanel.tempSettings["Skin"] = new DicEntry(CustomizePlayerPanel.skin);
 		CustomizePlayerPanel.clone = PlayerManager.BuildPlayer(CustomizePlayerPanel.tempSettings, PlayerManager.playerTypes.DUMMY);
 		CustomizePlayerPanel.clone.name = string.Concat(new string[]
                                                         {

@@ -133,6 +133,7 @@ public class DebugPanel : MonoBehaviour
 		// filled it first.
 		ShowUserDetails();
 		ShowCurrencies();
+		ShowItems();
 		ShowBalances();
 		ShowBundles();
 		ShowUserItems();
@@ -268,7 +269,7 @@ public class DebugPanel : MonoBehaviour
 			_tempResult = string.Empty;
 			foreach (string _thisPriceId in GameData.coinBundles[_thisBundleId].prices.Keys)
 			{
-				_tempResult = _tempResult + _thisPriceId + GameData.coinBundles[_thisBundleId].prices[_thisPriceId].currencyId + ", " + GameData.coinBundles[_thisBundleId].prices[_thisPriceId].amount + " | ";
+				_tempResult = _tempResult + _thisPriceId + "-" + GameData.coinBundles[_thisBundleId].prices[_thisPriceId].currencyId + ", " + GameData.coinBundles[_thisBundleId].prices[_thisPriceId].amount + " | ";
 			}
 			_result = _result + "\nid: " + GameData.coinBundles[_thisBundleId].bundleId.ToString() + ", " + GameData.coinBundles[_thisBundleId].name + ", prices: " + _tempResult;
 		}

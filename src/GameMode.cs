@@ -396,16 +396,16 @@ public class GameMode
 		if( wall )
 		{
 			appearance 					= new Dictionary<string, DicEntry>( Data.Shared[ "Teams" ].d[ otherPlayer.team ].d );
-			appearance[ "Gender" ].s 	= otherPlayer.gender;
-			appearance[ "Team" ].s 		= otherPlayer.team;
+			appearance[ "Gender" ] 		= new DicEntry( otherPlayer.gender );
+			appearance[ "Team" ] 		= new DicEntry( otherPlayer.team );
 			PlayerManager.BuildDefenders( appearance, rules[ "Defenders" ].i );
 		}
 
 		if( attacker )
 		{
 			appearance 					= new Dictionary<string, DicEntry>( Data.Shared[ "Teams" ].d[ aPlayer.team ].d );
-			appearance[ "Gender" ].s 	= aPlayer.gender;
-			appearance[ "Team" ].s 		= aPlayer.team;
+			appearance[ "Gender" ] 		= new DicEntry( aPlayer.gender );
+			appearance[ "Team" ] 		= new DicEntry( aPlayer.team );
 			PlayerManager.BuildAttacker( appearance );
 		}
 	}

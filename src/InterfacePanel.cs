@@ -124,9 +124,8 @@ public class InterfacePanel : MonoBehaviour {
 		player = GameData.gameMode.players[0];
 		
 		
-		// Reads index 1 unconditionally, so gameMode.players must hold two entries even though
-		// Update later allows a single player.
-		opponent = GameData.gameMode.players[1];
+		// In a single-player mode the opponent is the player himself.
+		opponent = GameData.gameMode.players[GameData.gameMode.players.Count - 1];
 		
 		oldLevel = SELLEREXUserManager.GetLevel(SELLEREXUserManager.mainUser);
 		

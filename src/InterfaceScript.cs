@@ -586,6 +586,7 @@ public class InterfaceScript : MonoBehaviour
 						OnButton("CoinsButton");
 						ShowDialogue("DialogueNotEnoughCoins");
 						Scripts.audioManager.PlaySFX("Interface/Disabled");
+						break;
 					}
 				} else {
 					
@@ -599,8 +600,8 @@ public class InterfaceScript : MonoBehaviour
 						
 				}
 				
-				// This runs after every branch, including the not-enough-coins upsell branch and
-				// the no-user branch; ChargeCoins itself returns early when dorteDor is true.
+				// This runs after every branch that starts a tournament, including the no-user
+				// branch; ChargeCoins itself returns early when dorteDor is true.
 				ChargeCoins(-_tournamentPanel.GetComponent<TournamentPanel> ().tournamentData["Fee"].i);
 				
 				break;
@@ -1274,6 +1275,7 @@ public class InterfaceScript : MonoBehaviour
 				OnButton("CoinsButton");
 				ShowDialogue("DialogueNotEnoughCoins");
 				Scripts.audioManager.PlaySFX("Interface/Disabled");
+				return;
 			}						
 		} else {			
 			//no user detected, continue anyways
@@ -1296,8 +1298,7 @@ public class InterfaceScript : MonoBehaviour
 			ClosePanel(new GameObject[] {_menuPanel, _informationPanel, _optionsPanel});				
 			Scripts.audioManager.PlaySFX("Interface/Select");				
 		}			
-		// The 25-coin charge runs whether or not the coin check above passed, so an unaffordable
-		// press still reaches ChargeCoins.
+		// The 25-coin charge runs for every match that starts; an unaffordable press returned above.
 		ChargeCoins(-25);
 		
 	}

@@ -189,8 +189,10 @@ public class LoadingPanel : MonoBehaviour {
 
 	public void ExitLoadingPanel() {
 		Debug.Log("[LoadingPanel] ExitLoadingPanel called.");
-		// Stops any running sequence so it cannot reach this exit again.
+		// Stops any running sequence and a pending timed-out exit so neither can reach this exit
+		// again.
 		StopAllCoroutines();
+		CancelInvoke("ExitLoadingPanel");
 		if(!Application.isEditor) {
 			if(GameData.userDetails == null) {
 				Scripts.interfaceScript.StartTitle();

@@ -27,6 +27,8 @@ public class MatchMakingPanel : MonoBehaviour {
 	void OnEnable() {
 		mmtm = 1;
 
+		// The previous run hid the cancel button; it is offered again while waiting.
+		matchMakingCancelButton.SetActive(true);
 		coinTossResult.SetActive(false);
 
 		// The ticker is stopped so no news items run over the matchmaking screen.

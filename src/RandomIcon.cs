@@ -18,8 +18,8 @@ public class RandomIcon : MonoBehaviour
 		this.background = base.transform.Find("Background").GetComponent<UISprite>();
 		this.avatar = base.transform.Find("Face").GetComponent<UISprite>();
 		this.number = base.transform.Find("Number").GetComponent<UILabel>();
-		this.nameLabel = base.transform.parent.transform.Find("NameLabel").GetComponent<UILabel>();
-		this.levelLabel = base.transform.parent.transform.Find("LevelLabel").GetComponent<UILabel>();
+		this.nameLabel = base.transform.parent.transform.Find("NameLabel")?.GetComponent<UILabel>();
+		this.levelLabel = base.transform.parent.transform.Find("LevelLabel")?.GetComponent<UILabel>();
 	}
 	
 	void Start()

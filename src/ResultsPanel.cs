@@ -97,9 +97,11 @@ public class ResultsPanel : MonoBehaviour
         InterfaceScript.PlayTweensInChildren(this.gameObject);
 
 		// Hides the new-match option when the "774" balance is below 25, and only for logged-in
-		// users outside Euro Vision; with no such balance entry the button stays visible.
+		// users outside Euro Vision; otherwise it shows again, as the panel is reused.
 		if (GameData.userDetails != null && !GameData.euroVision && GameData.balances.ContainsKey("774") && 25 > GameData.balances["774"].balance) {
 			quickMatchButtons.transform.Find("NewMatchContainer").gameObject.SetActive(false);
+		} else {
+			quickMatchButtons.transform.Find("NewMatchContainer").gameObject.SetActive(true);
 		}
 
         // Waits a short moment so the entry tweens start before the level check can push a news
@@ -303,6 +305,10 @@ public class ResultsPanel : MonoBehaviour
         // Shown as player hits then opponent hits, e.g. "4 - 3".
         scoreComment.GetComponent<UILabel>().text = player.playerData.hits + " - " + opponent.playerData.hits;
 
+        // The panel is reused, so the last match's blinks are switched off first.
+        playerBalls.GetComponent<Blink>().enabled = opponentBalls.GetComponent<Blink>().enabled = false;
+        playerScore.GetComponent<Blink>().enabled = opponentScore.GetComponent<Blink>().enabled = false;
+
         if (player.playerData.hits > opponent.playerData.hits)
         {
             opponentBalls.GetComponent<Blink>().enabled = false;
@@ -478,19 +484,20 @@ public class ResultsPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Only enables the buttons; unlike ShowSubmitScoreButton it sets no total score and leaves the
-    /// submit label as it was.
+    /// Shown at a tournament's end: the total to submit is the tournament's, the submit label stays
+    /// as it was, and only a winner can share.
     /// </summary>
     public void ShowSubmitScoreAndroidButton()
     {
+        totalScore = TournamentManager.currentTournament.playerTotalTournamentScore;
         submitScoreButtons.SetActive(true);
         submitScoreButton.GetComponent<BoxCollider>().enabled = true;
         submitScoreButton.GetComponent<UIButton>().enabled = true;
         submitScoreButton.GetComponent<UISprite>().alpha = 1.0F;
 
-        facebookShareButton.GetComponent<BoxCollider>().enabled = true;
-        facebookShareButton.GetComponent<UIButton>().enabled = true;
-        facebookShareButton.GetComponent<UISprite>().alpha = 1.0F;
+        facebookShareButton.GetComponent<BoxCollider>().enabled = player.isWinner;
+        facebookShareButton.GetComponent<UIButton>().enabled = player.isWinner;
+        facebookShareButton.GetComponent<UISprite>().alpha = player.isWinner ? 1.0F : 0.5F;
         facebookShareButton.transform.Find("Label").GetComponent<UILabel>().text = Localization.Get("FacebookShareButtonLabel");
     }
 

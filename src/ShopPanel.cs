@@ -65,7 +65,7 @@ public class ShopPanel : MonoBehaviour {
         // Starts at 2 because the cash and coin tabs have no page label; ChangePage skips them the
         // same way.
         for (int i = 2; i < _shopPanelContent.Length; ++i) {
-            _shopPanelContent[i].transform.FindChild("PageNrLabel").GetComponent<UILabel>().text = GetPage(_currentShopPanel) + "/" + GetMaxPage(_currentShopPanel);
+            _shopPanelContent[i].transform.FindChild("PageNrLabel").GetComponent<UILabel>().text = GetPage(i) + "/" + GetMaxPage(i);
         }
         
 	}

@@ -60,6 +60,7 @@ public class TitlePanel : MonoBehaviour {
         // Hidden on every enable so the OnTitlePanel coroutine can reveal them again in sequence.
         awardLogo.SetActive(false);
         brandingButton.SetActive(false);
+        loginUpsellButton.SetActive(false);
         
         
 		GameObject.Find("TitleCamera_Dummy").GetComponent<TweenPosition>().enabled = true;

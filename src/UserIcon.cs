@@ -118,7 +118,7 @@ public class UserIcon : MonoBehaviour
     if(nameLabel != null){ nameLabel.gameObject.SetActive(true); nameLabel.text = userDetails.profile.nick_name; }
     if(levelLabel != null){ 
       // Star shown together with the level label.
-      star.SetActive(true);
+      if(star != null){ star.SetActive(true); }
       levelLabel.gameObject.SetActive(true); levelLabel.text = userDetails.profile.level.ToString(); 
     }
     // Level progress as X scale of the fill bar.

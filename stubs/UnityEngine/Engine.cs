@@ -383,6 +383,11 @@ namespace UnityEngine
 			_invokes.Add(new KeyValuePair<float, KeyValuePair<MonoBehaviour, string>>(Time.time + delay, new KeyValuePair<MonoBehaviour, string>(owner, name)));
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string name)
+		{
+			_invokes.RemoveAll(item => item.Value.Key == owner && item.Value.Value == name);
+		}
+
 		private static void RunInvokes()
 		{
 			foreach (var item in _invokes.ToArray())

@@ -46,6 +46,7 @@ public class CustomizeTests
 		Assert.Equal("FemaleSoccerPlayerBelgiumDummy_Prefab", GameObject.Find("SoccerPlayerFemale_Dummy").transform.GetChild(0).name);
 		ui.OnButton("DoneButton");
 		Assert.True(ui._menuPanel.activeSelf);
+		Assert.Equal("Male", Data.Shared["Teams"].d["Belgium"].d["Gender"].s);
 
 		Host.Boot(folder);
 		profile = SELLEREXUserManager.mainUser.profile;

@@ -237,7 +237,7 @@ public static class Host
 			Panel<PracticeResultsPanel>(ui._practiceResultsPanel, "playForRealUpsellButton TweenScale");
 			Parts(ui._practiceResultsPanel, Balls("balls"));
 			Panel<CurrenciesPanel>(ui._currenciesPanel);
-			List<string> results = new List<string> { "PanelContainer/QuickMatchButtons", "PanelContainer/TournamentLoseButtons", "PanelContainer/TournamentWinButtons",
+			List<string> results = new List<string> { "PanelContainer/QuickMatchButtons/NewMatchContainer", "PanelContainer/TournamentLoseButtons", "PanelContainer/TournamentWinButtons",
 				"PanelContainer/SubmitScoreButtons", "PanelContainer/TournamentNextRoundButtons/NextRoundContainer/NextRoundButton/Label UILabel",
 				"PanelContainer/Bet/CoinSprite", "PanelContainer/Bet/CoinAmntLabel UILabel", "PanelContainer/ScoreComment UILabel",
 				"pitchBonus/Icon UISprite", "pitchBonus/ScoreValue UILabel", "AIpitchBonus/Icon UISprite", "AIpitchBonus/ScoreValue UILabel",

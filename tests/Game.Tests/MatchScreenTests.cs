@@ -117,4 +117,49 @@ public class MatchScreenTests
 		Assert.True(ui._practiceInterfacePanel.activeSelf);
 		Assert.Empty(Host.Errors);
 	}
+
+	/// <summary>
+	/// A quick match's matchmaking finds the opponent, tosses the coin and starts the match; opened
+	/// again, it offers Cancel while it waits.
+	/// </summary>
+	[Fact]
+	public void AQuickMatchsMatchmakingStartsTheMatchAndOffersCancelEachTime()
+	{
+		Host.Boot();
+		InterfaceScript ui = Host.MatchInterface(u => Host.Panel<MatchMakingPanel>(u._matchMakingPanel, "MatchMakingCancelButton", "Players/StatusLabel UILabel TweenAlpha", "CoinParticles", "CoinTossResult UISprite"));
+		ui.enabled = true;
+		Engine.Run(4f);
+		GameModeManager.gameModeOverride = GameModeManager.GameModeOverrides.ESFQuickMatch;
+		try
+		{
+			ui.OnButton("QuickMatchButton");
+			GameObject cancel = ui._matchMakingPanel.transform.Find("MatchMakingCancelButton").gameObject;
+			Assert.True(cancel.activeSelf);
+			Engine.Run(10f);
+			Assert.False(ui._matchMakingPanel.activeSelf);
+			Assert.False(cancel.activeSelf);
+			Assert.Equal(2, GameData.gameMode.players.Count);
+			Assert.Equal(SELLEREXUserManager.mainOpponent, GameData.gameMode.players[1].userDetails);
+
+			ui.OpenPanel(ui._matchMakingPanel);
+			Assert.True(cancel.activeSelf);
+			Assert.Empty(Host.Errors);
+		}
+		finally { GameModeManager.gameModeOverride = GameModeManager.GameModeOverrides.ESFTournament; }
+	}
+
+	[Fact]
+	public void TheMatchOverlayRunsForASinglePlayer()
+	{
+		Host.Boot();
+		InterfaceScript ui = Host.MatchInterface();
+		GameModeManager.StoreGameMode("FreeKick1", true);
+		GameMode practice = GameModeManager.CreateGameMode();
+		practice.ChangeOtherPlayers(practice.players[0]);
+		practice.SkipIntro();
+		Engine.Run(1f);
+		Assert.True(ui._interfacePanel.activeSelf);
+		Assert.Equal("0", ui._interfacePanel.transform.Find("Score/ScoreValue").GetComponent<UILabel>().text);
+		Assert.Empty(Host.Errors);
+	}
 }

@@ -8,7 +8,7 @@ public class ShopTests
 {
 	private static readonly string[] Tabs = { "Cash", "Coins", "Kit", "Boosts", "Upgrade" };
 
-	private static ShopPanel Open(out InterfaceScript anUI)
+	private static ShopPanel Open(out InterfaceScript anUI, System.Action<InterfaceScript> aSetup = null)
 	{
 		Host.Boot();
 		ShopPanel shop = null;
@@ -29,6 +29,7 @@ public class ShopTests
 			shop.shopKitItemButton = Host.Prefab("KitItem", card);
 			shop.shopKitItemLocked = Host.Prefab("KitItemLocked", card);
 			foreach (GameObject prefab in new[] { shop.shopCashItemButton, shop.shopBoostItemButton, shop.shopKitItemButton, shop.shopKitItemLocked }) prefab.tag = "ShopDynamic";
+			if (aSetup != null) aSetup(ui);
 		});
 		anUI.enabled = true;
 		Engine.Run(4f);
@@ -105,5 +106,37 @@ public class ShopTests
 		Assert.Equal(6, Cards(shop, "Boosts").Count);
 		Assert.Equal("1/1", shop.transform.Find("PanelContainer/BoostsContent/PageNrLabel").GetComponent<UILabel>().text);
 		Assert.Empty(Host.Errors);
+	}
+
+	/// <summary>In the online edition, a quick match or a tournament that the balance cannot pay opens the shop and its dialogue, and charges nothing.</summary>
+	[Theory]
+	[InlineData("QuickMatchButton")]
+	[InlineData("PlayTournamentButton")]
+	public void TooFewCoinsForAMatchOpenTheShopAndChargeNothing(string aButton)
+	{
+		InterfaceScript ui;
+		Open(out ui, u => { Host.Tournaments(u); Host.Parts(u._dialoguePanel, "DialogueNotEnoughCoins TweenScale"); });
+		ui._tournamentPanel.GetComponent<TournamentPanel>().tournamentData = Data.Shared["Tournaments"].d["Tournament1"].d;
+		GameData.dorteDor = false;
+		GameData.userDetails = new com.norronor.UserDetails(new Dictionary<string, object>());
+		GameData.balances = new Dictionary<string, com.norronor.currencies.CurrencyBalance>();
+		GameModeManager.gameModeOverride = GameModeManager.GameModeOverrides.SELLEREXQuickMatch;
+		try
+		{
+			ui.OnButton(aButton);
+			Engine.Run(1f);
+			Assert.True(ui._shopPanel.activeSelf);
+			Assert.True(ui._dialoguePanel.transform.Find("DialogueNotEnoughCoins").gameObject.activeSelf);
+			Assert.False(ui._matchMakingPanel.activeSelf);
+			Assert.Null(TournamentManager.currentTournament);
+			Assert.False(ui._currenciesPanel.activeSelf);
+			Assert.Empty(Host.Errors);
+		}
+		finally
+		{
+			GameData.dorteDor = true;
+			GameData.userDetails = null;
+			GameModeManager.gameModeOverride = GameModeManager.GameModeOverrides.ESFTournament;
+		}
 	}
 }
