@@ -96,9 +96,7 @@ public static class AchievementManager
 		{
 			list.Add(GameData.norronorManager.GiveSilentAward(4873));
 		}
-		// This uses an exact match, so a player whose level goes past 10 without a check at level
-		// 10 never gets this award here.
-		if (aDetails.profile.level == 10)
+		if (aDetails.profile.level >= 10)
 		{
 			list.Add(GameData.norronorManager.GiveSilentAward(4880));
 		}

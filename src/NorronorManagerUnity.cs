@@ -473,10 +473,10 @@ public class NorronorManagerUnity : NorronorManager
     }
 
     public IEnumerator WaitForResultStatus(string status) {
-        // Polls once per frame until the latest result contains the given text, with no timeout.
-        // If the expected event never arrives, for example because the call was skipped in the
-        // editor, the coroutine waits forever.
-        while (!resultStatus.Contains(status)) {
+        // Polls once per frame until the latest result contains the given text, or a currencies
+        // failure or error ends the wait. There is no timeout: if no reply arrives, for example
+        // because the call was skipped in the editor, the coroutine waits forever.
+        while (!resultStatus.Contains(status) && !resultStatus.Contains("OnCurrenciesFailed") && !resultStatus.Contains("OnCurrenciesError")) {
             yield return 0;
         }
     }

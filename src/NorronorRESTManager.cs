@@ -248,21 +248,17 @@ public class NorronorRESTManager : MonoBehaviour
 		"?" +
 		"app_id=" + app_id + 
 		"&" +
-		"app_secret=" + secret_key +
-		"&" +
 		"signature=" + signature + 
 		"&" +
 		"method=" + lastMethodCalled +
 		"&" +
-		"params=" + lastParamsSent;
+		"params=" + Uri.EscapeDataString(lastParamsSent);
 
 		if(useSpecialQuery)
 		{
 			string special = url + 
 				"?" +
 				"app_id=" + app_id + 
-				"&" +
-				"app_secret=" + secret_key +
 				"&" +
 				"signature=" + signature + 
 				"&" +
@@ -487,13 +483,15 @@ public class NorronorRESTManager : MonoBehaviour
 		TextReader textReader = new StreamReader(textFile);
 
 		string data = textReader.ReadToEnd();
+		textReader.Close();
 		
 		newParams["data"] = data;
 		newParams["challenge"] = aChallenge;
 		
 		string query = BuildQuery(METHODS.MATCH_SET, anUser, newParams);
 
-		StartCoroutine(Call(query, "SetMatchCallBack"));
+		if(noCalls == false)
+			StartCoroutine(Call(query, "SetMatchCallBack"));
 	}
 
 	
@@ -527,6 +525,7 @@ public class NorronorRESTManager : MonoBehaviour
 	
 	private void GetTournamentCallBack(Dictionary<string, object> aParams)
 	{
+		if(!aParams.ContainsKey("data")) return;
 		List<object> userList = aParams["data"] as List<object>;
 		foreach(object userDic in userList)
 		{
@@ -668,7 +667,9 @@ public class NorronorRESTManager : MonoBehaviour
 		if(debugLog) 
 			Debug.Log("NorronorRESTManager. Result of call: " + call.text + ". aCallBack was: " + aCallBack);
 		
-		Dictionary<string, object> tQueryResult = MiniJSON.Json.Deserialize(call.text) as Dictionary<string, object>;
+		// A failed call or a reply that is no JSON object reaches the callbacks as an empty result,
+		// which they take as missing data.
+		Dictionary<string, object> tQueryResult = (string.IsNullOrEmpty(call.error) ? MiniJSON.Json.Deserialize(call.text) as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
 		switch(aCallBack)
 		{
 			case "GetMatchCallBack":
@@ -705,7 +706,7 @@ public class NorronorRESTManager : MonoBehaviour
 				HarvestMatchDataCallBack(tQueryResult, aDetails);
 				break;
 		}
-		
+		call.Dispose();
 	}
 	#endregion
 	#region Converters

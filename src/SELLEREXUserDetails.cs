@@ -380,11 +380,11 @@ public class SELLEREXUserDetails : MonoBehaviour {
 			GetFakeXP(profile.level);
 			break;
 		case "Medium":
-			profile.level += UnityEngine.Random.Range(0,1);
+			profile.level += UnityEngine.Random.Range(0,2);
 			GetFakeXP(profile.level);
 			break;
 		case "Hard":
-			profile.level += UnityEngine.Random.Range(0,1);
+			profile.level += UnityEngine.Random.Range(0,2);
 			GetFakeXP(profile.level);
 			break;
 		}
@@ -498,6 +498,8 @@ public class SELLEREXUserDetails : MonoBehaviour {
 			if(SELLEREXUserManager.debug) {
 				Debug.LogError("SELLEREXUserDetails. GetProfileCallback. We got some serious issues with the incoming aParams.");
 			}
+			// Without data the call failed; the profile may be asked for again.
+			profileInProgress = false;
 		}
 	}
 	#endregion
@@ -525,6 +527,7 @@ public class SELLEREXUserDetails : MonoBehaviour {
 		} 
 		else {
 			if(SELLEREXUserManager.debug) Debug.LogError("SELLEREXUserDetails. GetStatisticsCallback. We got some serious issues with the incoming aParams.");
+			statisticsInProgress = false;
 		}
 	}
 	#endregion	
@@ -611,8 +614,10 @@ public class SELLEREXUserDetails : MonoBehaviour {
 	IEnumerator LoadImage(string imageUrl){
 		WWW loader = new WWW(imageUrl);
 		yield return loader;
-		loader.LoadImageIntoTexture(norronorAvatar);
-		norronorAvatarAvailable = true;
+		if(string.IsNullOrEmpty(loader.error)) {
+			loader.LoadImageIntoTexture(norronorAvatar);
+			norronorAvatarAvailable = true;
+		}
 		loader.Dispose();
 	}
 
@@ -643,9 +648,10 @@ public class SELLEREXUserDetails : MonoBehaviour {
 
 		StartCoroutine(Call(tQuery, "SetProfileCallback"));
 
+		// A new profile brings its own user the welcome coins; only the main user is a first-time user.
 		if(aNew) {
-			GameData.norronorRESTManager.SaveCurrency(SELLEREXUserManager.mainUser.user_id, 774, 250);
-			GameData.firstTimeUser = true;
+			GameData.norronorRESTManager.SaveCurrency(user_id, 774, 250);
+			if(isMainUser) GameData.firstTimeUser = true;
 		}
 
 	}
@@ -841,16 +847,19 @@ public class SELLEREXUserDetails : MonoBehaviour {
 			if (elapsedTime >= 10f) {
 				Dictionary <string, object> tTimedOutResult = new Dictionary<string, object>();
 				CallResult(aCallBack, tTimedOutResult);
-				break;
+				call.Dispose();
+				yield break;
 			}
 			yield return null;
 		}
 		yield return call;	
 
 		if(SELLEREXUserManager.debug) Debug.Log("SELLEREXUser with id: " + user_id + " got the following query result: " + call.text + ". aCallBack was: " + aCallBack);
-		Dictionary <string, object> tQueryResult = MiniJSON.Json.Deserialize(call.text) as Dictionary<string, object>;
+		// A failed call or a reply that is no JSON object reaches the callback as an empty result.
+		Dictionary <string, object> tQueryResult = (string.IsNullOrEmpty(call.error) ? MiniJSON.Json.Deserialize(call.text) as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
 
 		CallResult(aCallBack, tQueryResult);
+		call.Dispose();
 	}
 
 	private void CallResult(string aCallBack, Dictionary<string, object> aParams) {

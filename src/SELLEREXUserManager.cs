@@ -73,7 +73,7 @@ public static class SELLEREXUserManager
 		matchData		= new Dictionary<string, object>();
 		
 		dataPath = Application.dataPath + "/" + userDataFolderName;
-		if (saveLocation == SaveLocations.DataPath && !Directory.Exists(dataPath) && Application.platform != RuntimePlatform.Android)
+		if (saveLocation == SaveLocations.DataPath && !Directory.Exists(dataPath) && Application.platform != RuntimePlatform.Android && Application.platform != RuntimePlatform.WebGLPlayer)
 		{
 			Directory.CreateDirectory(dataPath);
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using com.norronor;
 using com.norronor.currencies;
@@ -38,6 +39,7 @@ public class OnlineTests : IDisposable
 			player.ResultShot(shot % 2, 10 * shot);
 		}
 		rest.SetMatch(player);
+		Assert.DoesNotContain(rest.secret_key, rest.BuildQuery(METHODS.MATCH_SET, 42));
 		Engine.Run(0.5f);
 		int users = SELLEREXUserManager.users.Count;
 
@@ -117,6 +119,7 @@ public class OnlineTests : IDisposable
 
 		SELLEREXUserDetails first = SELLEREXUserManager.AddSELLEREXUser(42);
 		Engine.Run(0.5f);
+		Assert.False(GameData.firstTimeUser);
 		first.profile.level_progress = 5000;
 		first.profile.misc.ball = "KitBall2";
 		first.SetProfile();
@@ -153,5 +156,30 @@ public class OnlineTests : IDisposable
 		Assert.Same(replies[0], GameData.cashBundles);
 		Assert.Same(replies[1], GameData.coinBundles);
 		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void CallsToAServerThatIsDownEndWithNoErrorAndLeaveNoUserWaiting()
+	{
+		NorronorRESTManager rest = Online();
+		GameData.euroVision = false;
+		server.Dispose();
+		SELLEREXUserDetails user = SELLEREXUserManager.AddSELLEREXUser(42);
+		rest.GetTournament(SELLEREXUserManager.mainUser);
+		Engine.Run(0.5f);
+		Assert.False(user.inProgress);
+		Assert.Empty(Host.Errors);
+	}
+
+	[Fact]
+	public void AFailedCurrencyCallEndsTheWaitForItsResult()
+	{
+		Online();
+		NorronorManagerUnity manager = (NorronorManagerUnity)GameData.norronorManager;
+		IEnumerator wait = manager.WaitForResultStatus("OnCurrenciesReady");
+		manager.UpdateCallStatus("GetCurrencies");
+		Assert.True(wait.MoveNext());
+		manager.OnCurrenciesFailed(null, new FailedEventArgs { Message = "GetCurrencies: not signed in" });
+		Assert.False(wait.MoveNext());
 	}
 }
