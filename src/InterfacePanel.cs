@@ -80,20 +80,20 @@ public class InterfacePanel : MonoBehaviour {
 		// In euroVision mode both avatars stop reacting to clicks: every UIButton and the
 		// UIButtonMessage are disabled rather than removed.
 		if (GameData.euroVision){
-			GameObject topBar = (GameObject)transform.Find("TopBar").gameObject;
-			GameObject playerAvatar = (GameObject)((Transform)topBar.transform.Find("ProfileButton").transform.Find("PlayerAvatar")).gameObject;
+			GameObject topBar = transform.Find("TopBar").gameObject;
+			GameObject playerAvatar = topBar.transform.Find("ProfileButton").transform.Find("PlayerAvatar").gameObject;
 			UIButton[] buttons = (UIButton[])playerAvatar.GetComponents<UIButton>();
 			foreach (UIButton item in buttons){
 				item.enabled = false;
 			}
-			((UIButtonMessage)playerAvatar.GetComponent<UIButtonMessage>()).enabled = false;
+			playerAvatar.GetComponent<UIButtonMessage>().enabled = false;
 			//Player2 Avatar
-			GameObject opponentAvatar = (GameObject)((Transform)topBar.transform.Find("Interface").transform.Find("OpponentButton").transform.Find("OpponentAvatar")).gameObject;
+			GameObject opponentAvatar = topBar.transform.Find("Interface").transform.Find("OpponentButton").transform.Find("OpponentAvatar").gameObject;
 			buttons = (UIButton[])opponentAvatar.GetComponents<UIButton>();
 			foreach (UIButton item in buttons){
 				item.enabled = false;
 			}
-			((UIButtonMessage)opponentAvatar.GetComponent<UIButtonMessage>()).enabled = false;
+			opponentAvatar.GetComponent<UIButtonMessage>().enabled = false;
 
 		}
 		
@@ -290,15 +290,15 @@ public class InterfacePanel : MonoBehaviour {
 	/// </summary>
 	public void OnButton(GameObject _btn){
 		
-		UIButton tmpButton = (UIButton)_btn.GetComponent<UIButton>();	
-		UISprite tmpSprite = (UISprite)_btn.GetComponent<UISprite>();
+		UIButton tmpButton = _btn.GetComponent<UIButton>();	
+		UISprite tmpSprite = _btn.GetComponent<UISprite>();
 		
-		UILabel tmpQuantity = (UILabel)((Transform)_btn.transform.Find("Value")).GetComponent<UILabel>();
+		UILabel tmpQuantity = _btn.transform.Find("Value").GetComponent<UILabel>();
 		
 		int i = int.Parse(tmpQuantity.text);
 
 		
-		string tmpBoostName = ((Transform)_btn.transform.Find("Label")).GetComponent<UILabel>().text;
+		string tmpBoostName = _btn.transform.Find("Label").GetComponent<UILabel>().text;
 		
 		Debug.Log("InterfacePanel OnButton received with boost: " + tmpBoostName);
 		
@@ -314,8 +314,8 @@ public class InterfacePanel : MonoBehaviour {
 			GameData.playerBoostsInventory[tmpBoostName].i = i - 1;
 			GameData.playerBoostsEquipped.Add(tmpBoostName);
 			
-			((BoxCollider)_btn.GetComponent<BoxCollider>()).enabled = false;
-			((UIButton)tmpButton).enabled = false;
+			_btn.GetComponent<BoxCollider>().enabled = false;
+			tmpButton.enabled = false;
 			tmpSprite.color = Color.gray;
 			
 			Scripts.audioManager.PlaySFX("Interface/Boost" + tmpBoostName, 1.0f);
@@ -333,9 +333,9 @@ public class InterfacePanel : MonoBehaviour {
 		}
 		else {
 			
-			((TweenColor)((Transform)_btn.transform.Find("Warning")).GetComponent<TweenColor>()).enabled = true;
-			((TweenColor)((Transform)_btn.transform.Find("Warning")).GetComponent<TweenColor>()).ResetToBeginning();
-			((TweenColor)((Transform)_btn.transform.Find("Warning")).GetComponent<TweenColor>()).PlayForward();
+			_btn.transform.Find("Warning").GetComponent<TweenColor>().enabled = true;
+			_btn.transform.Find("Warning").GetComponent<TweenColor>().ResetToBeginning();
+			_btn.transform.Find("Warning").GetComponent<TweenColor>().PlayForward();
 
 			Scripts.audioManager.PlaySFX("Interface/Disabled",0.4f);
 			
@@ -404,8 +404,6 @@ public class InterfacePanel : MonoBehaviour {
 		}
 		
 		
-		GameObject tmpBoostButtonModel = (GameObject)boostButtonPrefab;
-		GameObject tmpParentBoostContainer = (GameObject)playerBoostContainer;
 		
 		string tmpBoostSpriteName = string.Empty;
 		string tmpBoostInventoryCount = string.Empty;
@@ -418,7 +416,7 @@ public class InterfacePanel : MonoBehaviour {
 		int i = 0;
 		// Buttons stack downward 66 units apart from x = 88.5, e.g. the third button sits at y =
 		// -132. Only boosts with a count above 0 that CheckBoost allows are listed.
-		float boostStackValue = 0.0f - 66.0f;
+		float boostStackValue = -66.0f;
 		Vector3 scale = new Vector3(1f,1f,1f);
 		
 		foreach(string boostName in GameData.playerBoostsInventory.Keys){
@@ -427,10 +425,10 @@ public class InterfacePanel : MonoBehaviour {
 				
 				Debug.Log("BuilsBoostsPlayer building item: "+ boostName);
 				
-				curBoost = (GameObject)Instantiate(tmpBoostButtonModel, this.transform.position, this.transform.rotation);
+				curBoost = (GameObject)Instantiate(boostButtonPrefab, this.transform.position, this.transform.rotation);
 				
 				tCurBoost = curBoost.GetComponent<Transform>();
-				tCurBoost.parent = tmpParentBoostContainer.transform;
+				tCurBoost.parent = playerBoostContainer.transform;
 				vecCurBoost.y = i * boostStackValue;
 				
 				curBoost.transform.localPosition = vecCurBoost;
@@ -440,13 +438,13 @@ public class InterfacePanel : MonoBehaviour {
 				curBoost.GetComponent<UIButtonMessage>().target = this.gameObject;
 				
 				tmpBoostSpriteName = "Boost"+boostName+"Icon";
-				((UISprite)((Transform)curBoost.transform.Find("Icon")).GetComponent<UISprite>()).spriteName = tmpBoostSpriteName;
+				curBoost.transform.Find("Icon").GetComponent<UISprite>().spriteName = tmpBoostSpriteName;
 				
 				tmpBoostInventoryCount = GameData.playerBoostsInventory[boostName].i.ToString();
 				
-				((UILabel)((Transform)curBoost.transform.Find("Value")).GetComponent<UILabel>()).text = tmpBoostInventoryCount;
+				curBoost.transform.Find("Value").GetComponent<UILabel>().text = tmpBoostInventoryCount;
 				
-				((UILabel)((Transform)curBoost.transform.Find("Label")).GetComponent<UILabel>()).text = boostName;
+				curBoost.transform.Find("Label").GetComponent<UILabel>().text = boostName;
 				
 				if (nextBoostSound != "None"){
 					Scripts.audioManager.PlaySFX(nextBoostSound);
@@ -469,8 +467,6 @@ public class InterfacePanel : MonoBehaviour {
 		}
 		
 		
-		GameObject tmpBoostModel = (GameObject)boostPrefab;
-		GameObject tmpParentBoostContainer = (GameObject)opponentBoostContainer;
 		
 		string tmpBoostSpriteName = string.Empty;
 		
@@ -483,7 +479,7 @@ public class InterfacePanel : MonoBehaviour {
 		int i = 0;
 		// The opponent's icons stack 50 units apart. Each instance is named after its boost so
 		// UpdateOpponentBoost can find it by name.
-		float boostStackValue = 0.0f - 50.0f;
+		float boostStackValue = -50.0f;
 		Vector3 scale = new Vector3(1f,1f,1f);
 		
 		foreach(string boostName in GameData.opponentBoostsInventory.Keys){
@@ -491,11 +487,11 @@ public class InterfacePanel : MonoBehaviour {
 			if (GameData.opponentBoostsInventory[boostName].i > 0 && Scripts.interfaceScript.CheckBoost(boostName)){
 				
 				Debug.Log("BuilsBoostsOpponent building item: "+ boostName);
-				curBoost = (GameObject)Instantiate(tmpBoostModel, this.transform.position, this.transform.rotation);
+				curBoost = (GameObject)Instantiate(boostPrefab, this.transform.position, this.transform.rotation);
 				
 				curBoost.name =  boostName;
 				tCurBoost = curBoost.GetComponent<Transform>();
-				tCurBoost.parent = tmpParentBoostContainer.transform;
+				tCurBoost.parent = opponentBoostContainer.transform;
 				
 				vecCurBoost.y = i * boostStackValue;
 				
@@ -504,11 +500,11 @@ public class InterfacePanel : MonoBehaviour {
 				curBoost.transform.localScale = scale;
 				
 				tmpBoostSpriteName = "Boost"+boostName+"Icon";
-				((UISprite)((Transform)curBoost.transform.Find("Icon")).GetComponent<UISprite>()).spriteName = tmpBoostSpriteName;
+				curBoost.transform.Find("Icon").GetComponent<UISprite>().spriteName = tmpBoostSpriteName;
 				
 				string tmpBoostInventoryCount = GameData.opponentBoostsInventory[boostName].i.ToString();
 				
-				((UILabel)((Transform)curBoost.transform.Find("Value")).GetComponent<UILabel>()).text = tmpBoostInventoryCount;
+				curBoost.transform.Find("Value").GetComponent<UILabel>().text = tmpBoostInventoryCount;
 				
 				if (nextBoostSound != "None"){
 					Scripts.audioManager.PlaySFX(nextBoostSound);
@@ -528,14 +524,14 @@ public class InterfacePanel : MonoBehaviour {
 	public void UpdateOpponentBoost(string aBoost){
 		
 		
-		GameObject goBoost = ((Transform)opponentBoostContainer.transform.Find(aBoost)).gameObject;
+		GameObject goBoost = opponentBoostContainer.transform.Find(aBoost).gameObject;
 		UISprite tmpSprite = goBoost.GetComponent<UISprite>();
 		
 		tmpSprite.color = new Color(0.5f,0.5f,0.5f);
 		
 		if (GameData.euroVision){
 			string tmpBoostInventoryCount = GameData.opponentBoostsInventory[aBoost].i.ToString();
-			((UILabel)((Transform)goBoost.transform.Find("Value")).GetComponent<UILabel>()).text = tmpBoostInventoryCount;
+			goBoost.transform.Find("Value").GetComponent<UILabel>().text = tmpBoostInventoryCount;
 		}
 
 	}
@@ -561,8 +557,7 @@ public class InterfacePanel : MonoBehaviour {
 		
 		bool powershot = GameData.gameMode.currentPlayer.storedPlayerData.boosts.Contains("PowerShot");
 		
-		GameObject tmpPrefabModel = (GameObject)score1Prefab;
-		GameObject tmpParentContainer = (GameObject)hits;
+		GameObject tmpPrefabModel = score1Prefab;
 		
 		// Comment keys are built from the mode name, e.g. "CommentHitFreeKick2" for a score of 50
 		// in FreeKick.
@@ -575,28 +570,28 @@ public class InterfacePanel : MonoBehaviour {
 		float popupScale = 0.75f;
 		
 		if (score > 39){		
-			tmpPrefabModel = (GameObject)score2Prefab;
+			tmpPrefabModel = score2Prefab;
 			sound = "Interface/HitTargetBlue";
 			comment = "CommentHit"+levelScore+"2";
 			popupScale = 0.85f;
 		}
 		
 		if (score > 89){
-			tmpPrefabModel = (GameObject)score3Prefab;
+			tmpPrefabModel = score3Prefab;
 			sound = "Interface/HitTargetRed";
 			comment = "CommentHit"+levelScore+"3";
 			popupScale = 1.0f;
 		}
 		
 		if (powershot){
-			tmpPrefabModel = (GameObject)scoreBoostPrefab;
+			tmpPrefabModel = scoreBoostPrefab;
 			sound = "Interface/SpecialBonus";
 			comment = "CommentHitBoost";
 			popupScale = 1.0f;
 		}
 		
 		if (bet){
-			tmpPrefabModel = (GameObject)scoreBetPrefab;
+			tmpPrefabModel = scoreBetPrefab;
 			sound = "Interface/BoostBet";
 			comment = "CommentHitBet";
 			popupScale = 1.0f;
@@ -606,11 +601,11 @@ public class InterfacePanel : MonoBehaviour {
 		
 		GameObject hit = (GameObject)Instantiate(tmpPrefabModel, this.transform.position, this.transform.rotation);
 		Transform tscorePopup = hit.GetComponent<Transform>();
-		tscorePopup.parent = tmpParentContainer.transform;
+		tscorePopup.parent = hits.transform;
 		hit.transform.localPosition = floater.position;
 		hit.transform.localScale = new Vector3(popupScale,popupScale,popupScale);
 		
-		UILabel tmpScore = (UILabel)((Transform)hit.transform.Find("ScoreWindowContainer/ScoreLabel")).GetComponent<UILabel>();
+		UILabel tmpScore = hit.transform.Find("ScoreWindowContainer/ScoreLabel").GetComponent<UILabel>();
 		// With Bet, the popup shows double the score passed in, e.g. 45 is shown as 90.
 		tmpScore.text = bet ? "" + (2 * score).ToString() : "" + score.ToString();
 		
@@ -768,11 +763,11 @@ public class InterfacePanel : MonoBehaviour {
 		
 		if (yourTurn){
 			((Blink)playerTimer.GetComponent<Blink>()).enabled = false;
-			((UIWidget)playerTimer.GetComponent<UIWidget>()).alpha = 1.0f;
+			playerTimer.GetComponent<UIWidget>().alpha = 1.0f;
 		}
 		else{
 			((Blink)opponentTimer.GetComponent<Blink>()).enabled = false;
-			((UIWidget)opponentTimer.GetComponent<UIWidget>()).alpha = 1.0f;
+			opponentTimer.GetComponent<UIWidget>().alpha = 1.0f;
 		}
 		
 	}

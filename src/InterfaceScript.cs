@@ -725,7 +725,7 @@ public class InterfaceScript : MonoBehaviour
 				
 				// The cast to object compares the reference directly and bypasses any overloaded
 				// == on the details type.
-				if ((object)GameData.userDetails == null) {
+				if (GameData.userDetails == null) {
 					InterfaceLogIn ();
 				} else {
 					OpenPanel(new GameObject[] {_menuPanel, _informationPanel, _optionsPanel});
@@ -1119,7 +1119,7 @@ public class InterfaceScript : MonoBehaviour
 				break;
 			case "PlayOnlineButton":
 					ClosePanel (_practicePanel);
-					if ((object)GameData.userDetails == null) {
+					if (GameData.userDetails == null) {
 						ClosePanel(_informationPanel);
 						InterfaceLogIn ();
 					} else {
@@ -1141,7 +1141,7 @@ public class InterfaceScript : MonoBehaviour
 				switch(_panel){
 					case curPanel.PRACTICE:
 						ClosePanel (_practicePanel);
-						if ((object)GameData.userDetails == null) {
+						if (GameData.userDetails == null) {
 							ClosePanel(_informationPanel);
 							InterfaceLogIn ();
 						} else {
@@ -1249,7 +1249,7 @@ public class InterfaceScript : MonoBehaviour
 	}
 	
 	private void ContinueSELLEREXQuickMatch(){
-		if ((object)GameData.userDetails != null && GameData.dorteDor == false) {
+		if (GameData.userDetails != null && GameData.dorteDor == false) {
 			int userCoins = 0;			
 			if (GameData.balances.ContainsKey("774")) {
 				userCoins = (int)GameData.balances["774"].balance;
@@ -1566,7 +1566,7 @@ public class InterfaceScript : MonoBehaviour
 			
 			Scripts.audioManager.PlaySFX("Interface/StartGame");
 			
-			if ((object)GameData.userDetails == null) {
+			if (GameData.userDetails == null) {
 				ClosePanel (new GameObject[] {_titlePanel, _brandingPanel, _optionsPanel});
 				OpenPanel(_loadingPanel);
 			} else {
@@ -1633,7 +1633,7 @@ public class InterfaceScript : MonoBehaviour
 	
 	public void UpdateUserItemsToInventory(){
 		
-		if ((object)GameData.userDetails != null) {
+		if (GameData.userDetails != null) {
 			
 			Debug.Log ("InterfaceScript UpdateUserItemsToInventory called.");
 			string tempString = string.Empty;

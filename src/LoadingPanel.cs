@@ -26,7 +26,7 @@ public class LoadingPanel : MonoBehaviour {
 		label 	 	    = loadingBar.transform.Find("Label").GetComponent<UILabel>();
 		loadingTime     = 20f;
 
-		fillTween = (TweenWidth)fillSprite.transform.GetComponent<TweenWidth>();
+		fillTween = fillSprite.transform.GetComponent<TweenWidth>();
 		// The fill runs for 20 s. When TweenDone is reached while timeOut is set, it shows the
 		// failure label and schedules an exit.
 		fillTween.duration = loadingTime;
