@@ -4,8 +4,6 @@ using UnityEngine;
 
 public static class AchievementManager
 {
-	private static Dictionary<string, int> ty;
-
 	/// <summary>
 	/// These are the only IDs allowed through GetAwardIDByName while GameData.euroVision is set.
 	/// </summary>
@@ -29,10 +27,10 @@ public static class AchievementManager
 	/// </summary>
 	public static int GetRandomAward()
 	{
-		List<string> list = new List<string>(Data.Shared["Achievements"].d.Keys);
-		string text = list[UnityEngine.Random.Range(0, list.Count)];
-		Debug.Log("RandomAward was: " + text);
-		return Data.Shared["Achievements"].d[text].d["ID"].i;
+		List<string> names = new List<string>(Data.Shared["Achievements"].d.Keys);
+		string name = names[UnityEngine.Random.Range(0, names.Count)];
+		Debug.Log("RandomAward was: " + name);
+		return Data.Shared["Achievements"].d[name].d["ID"].i;
 	}
 
 	/// <summary>
@@ -40,12 +38,12 @@ public static class AchievementManager
 	/// </summary>
 	public static string GetAwardNameByID(int anID)
 	{
-		foreach (string text in Data.Shared["Achievements"].d.Keys)
+		foreach (string name in Data.Shared["Achievements"].d.Keys)
 		{
-			Dictionary<string, DicEntry> d = Data.Shared["Achievements"].d[text].d;
-			if (d["ID"].i == anID)
+			Dictionary<string, DicEntry> entry = Data.Shared["Achievements"].d[name].d;
+			if (entry["ID"].i == anID)
 			{
-				return text;
+				return name;
 			}
 		}
 		return "None";
@@ -59,89 +57,89 @@ public static class AchievementManager
 		{
 			return -1;
 		}
-		int num = Data.Shared["Achievements"].d[aName].d["ID"].i;
+		int awardID = Data.Shared["Achievements"].d[aName].d["ID"].i;
 		// In euroVision mode, any ID outside ESFAchievements becomes -1. Callers treat -1 as
 		// "don't show", so achievements from the regular set stay out of the interface.
-		if (GameData.euroVision && !AchievementManager.ESFAchievements.Contains(num))
+		if (GameData.euroVision && !AchievementManager.ESFAchievements.Contains(awardID))
 		{
-			num = -1;
+			awardID = -1;
 			Debug.LogWarning("[AchievementManager] GetAwardIDByName(). We were trying to process an SELLEREX Achievement. We return -1 to avoid anything being sent or shown in the interface!");
 		}
-		return num;
+		return awardID;
 	}
 
 	public static void CheckProfileForRewards(SELLEREXUserDetails aDetails, bool aWinner)
 	{
-		List<string> list = new List<string>();
+		List<string> awards = new List<string>();
 		// Contest-edition awards are only requested in euroVision mode. Their IDs are the ones
 		// listed in ESFAchievements.
 		if (GameData.euroVision)
 		{
 			if (aDetails.profile.total_winnings >= 1000)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5637));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5637));
 			}
 			if (aDetails.profile.misc.boostsUsed >= 25)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5639));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5639));
 			}
 			if (aDetails.profile.misc.shotsTaken >= 100)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5640));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5640));
 			}
 		}
 		// The regular achievements below are checked in both modes. In euroVision mode,
 		// GetAwardIDByName later stops them from being shown.
 		if (aDetails.profile.total_winnings >= 1000)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4873));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4873));
 		}
 		if (aDetails.profile.level >= 10)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4880));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4880));
 		}
 		if (aDetails.profile.misc.shotsTaken >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4875));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4875));
 		}
 		// The thresholds stack, so a player with 600 shots requests both the 100 and the 500
 		// awards in the same call. GiveSilentAward and the local list together keep each one from
 		// being recorded twice.
 		if (aDetails.profile.misc.shotsTaken >= 500)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4876));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4876));
 		}
 		if (aDetails.profile.misc.shotsTaken >= 1000)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4877));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4877));
 		}
 		if (aDetails.profile.misc.shotsMissed >= 10)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4879));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4879));
 		}
 		// Indices 0 to 2 of tournamentMatches must exist, or these lookups throw.
 		if (aDetails.profile.misc.tournamentMatches[0] >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4894));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4894));
 		}
 		if (aDetails.profile.misc.tournamentMatches[1] >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4895));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4895));
 		}
 		if (aDetails.profile.misc.tournamentMatches[2] >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4893));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4893));
 		}
 		if (aDetails.profile.misc.boostsUsed >= 10)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4896));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4896));
 		}
-		foreach (string text in list)
+		foreach (string award in awards)
 		{
-			if (!aDetails.achievements.Contains(text) && text != "AlreadyAchieved" && text != "IgnoredAchievement")
+			if (!aDetails.achievements.Contains(award) && award != "AlreadyAchieved" && award != "IgnoredAchievement")
 			{
-				aDetails.achievements.Insert(0, text);
-				int awardIDByName = AchievementManager.GetAwardIDByName(text);
+				aDetails.achievements.Insert(0, award);
+				int awardIDByName = AchievementManager.GetAwardIDByName(award);
 				if (awardIDByName > -1 && !ZennodorGooglePlayGames.instance.authenticated)
 				{
 					Scripts.interfaceScript.ShowAchievement(awardIDByName);
@@ -152,126 +150,126 @@ public static class AchievementManager
 
 	public static void CheckStatisticsForRewards(SELLEREXUserDetails aDetails, bool aWinner)
 	{
-		List<string> list = new List<string>();
+		List<string> awards = new List<string>();
 		if (GameData.euroVision)
 		{
 			if (aDetails.statistics.games_won >= 1)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5632));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5632));
 			}
 			if (aDetails.statistics.tournaments_won >= 1)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5633));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5633));
 			}
 			if (aDetails.statistics.games_won >= 10)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5634));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5634));
 			}
 			if (aDetails.statistics.tournaments_won >= 3)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5635));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5635));
 			}
-			// The same loss count as num2 is computed here for the contest-edition award 5638.
-			int num = aDetails.statistics.games_played - aDetails.statistics.games_won;
-			if (num >= 10)
+			// The same loss count as matchesLost is computed here for the contest-edition award 5638.
+			int lost = aDetails.statistics.games_played - aDetails.statistics.games_won;
+			if (lost >= 10)
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(5638));
+				awards.Add(GameData.norronorManager.GiveSilentAward(5638));
 			}
 		}
 		// Example of the loss count: 30 games played with 18 won gives 12 losses, which meets the
 		// 10-loss threshold but not the 100-loss one.
-		int num2 = aDetails.statistics.games_played - aDetails.statistics.games_won;
+		int matchesLost = aDetails.statistics.games_played - aDetails.statistics.games_won;
 		// A gold-cup achievement needs a win while the active tournament is in its FINAL state. It
 		// is never given in euroVision mode (see below).
-		bool flag = aWinner && TournamentManager.isTournamentActive && TournamentManager.currentTournament.state == TOURNAMENT_STATE.FINAL;
-		Debug.Log("MatchesLost : " + num2);
-		Debug.Log("TOURNAMENTACHIEVEMENT: " + flag);
+		bool wonTournamentFinal = aWinner && TournamentManager.isTournamentActive && TournamentManager.currentTournament.state == TOURNAMENT_STATE.FINAL;
+		Debug.Log("MatchesLost : " + matchesLost);
+		Debug.Log("TOURNAMENTACHIEVEMENT: " + wonTournamentFinal);
 		if (aDetails.statistics.win_streak >= 3)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4868));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4868));
 		}
 		if (aDetails.statistics.win_streak >= 5)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4869));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4869));
 		}
 		if (aDetails.statistics.win_streak >= 10)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4870));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4870));
 		}
-		if (num2 >= 10)
+		if (matchesLost >= 10)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4881));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4881));
 		}
-		if (num2 >= 100)
+		if (matchesLost >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4882));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4882));
 		}
-		if (flag && !GameData.euroVision)
+		if (wonTournamentFinal && !GameData.euroVision)
 		{
 			string icon = TournamentManager.currentTournament.tournamentData.icon;
 			Debug.Log(icon);
 			if (icon == "TournamentCup1Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4883));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4883));
 			}
 			if (icon == "TournamentCup2Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4884));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4884));
 			}
 			if (icon == "TournamentCup3Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4885));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4885));
 			}
 			if (icon == "TournamentCup4Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4886));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4886));
 			}
 			if (icon == "TournamentCup5Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4887));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4887));
 			}
 			if (icon == "TournamentCup6Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4888));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4888));
 			}
 			if (icon == "TournamentCup7Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4889));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4889));
 			}
 			if (icon == "TournamentCup8Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4890));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4890));
 			}
 			if (icon == "TournamentCup9Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4891));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4891));
 			}
 			if (icon == "TournamentCup10Gold")
 			{
-				list.Add(GameData.norronorManager.GiveSilentAward(4892));
+				awards.Add(GameData.norronorManager.GiveSilentAward(4892));
 			}
 		}
 		if (aDetails.statistics.games_won >= 1)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4897));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4897));
 		}
 		if (aDetails.statistics.games_won >= 100)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4898));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4898));
 		}
 		if (aDetails.statistics.games_won >= 1000)
 		{
-			list.Add(GameData.norronorManager.GiveSilentAward(4899));
+			awards.Add(GameData.norronorManager.GiveSilentAward(4899));
 		}
-		foreach (string text in list)
+		foreach (string award in awards)
 		{
 			// Only names that are new to the local list are shown, and each is inserted at index
 			// 0, so the newest comes first. The two sentinel strings returned by GiveSilentAward
 			// are skipped.
-			if (!aDetails.achievements.Contains(text) && text != "AlreadyAchieved" && text != "IgnoredAchievement")
+			if (!aDetails.achievements.Contains(award) && award != "AlreadyAchieved" && award != "IgnoredAchievement")
 			{
-				aDetails.achievements.Insert(0, text);
-				int awardIDByName = AchievementManager.GetAwardIDByName(text);
+				aDetails.achievements.Insert(0, award);
+				int awardIDByName = AchievementManager.GetAwardIDByName(award);
 				// A pop-up is shown only while the game service is not signed in. It is also
 				// skipped when the name lookup gives -1, which covers unknown names and, in
 				// euroVision mode, IDs outside ESFAchievements.
@@ -300,7 +298,7 @@ public static class AchievementManager
 			Debug.Log("I tried to check for the following award: " + anAward + " but the incoming details where 'null'.");
 			return false;
 		}
-		List<string> list = new List<string>();
+		List<string> awards = new List<string>();
 		// A null or unrecognised award name requests nothing, and the method returns false.
 		if (anAward != null)
 		{
@@ -322,45 +320,45 @@ public static class AchievementManager
 										{
 											if (aValue == 0)
 											{
-												list.Add(GameData.norronorManager.GiveSilentAward(5641));
+												awards.Add(GameData.norronorManager.GiveSilentAward(5641));
 											}
 										}
 									}
 									else if (aValue >= 3)
 									{
-										list.Add(GameData.norronorManager.GiveSilentAward(5636));
+										awards.Add(GameData.norronorManager.GiveSilentAward(5636));
 									}
 								}
 								else if (aValue >= 10)
 								{
-									list.Add(GameData.norronorManager.GiveSilentAward(4879));
+									awards.Add(GameData.norronorManager.GiveSilentAward(4879));
 								}
 							}
 							else
 							{
-								list.Add(GameData.norronorManager.GiveSilentAward(4871));
+								awards.Add(GameData.norronorManager.GiveSilentAward(4871));
 							}
 						}
 						else if (aValue <= 20)
 						{
-							list.Add(GameData.norronorManager.GiveSilentAward(4874));
+							awards.Add(GameData.norronorManager.GiveSilentAward(4874));
 						}
 					}
 					else if (aValue >= 3)
 					{
-						list.Add(GameData.norronorManager.GiveSilentAward(4872));
+						awards.Add(GameData.norronorManager.GiveSilentAward(4872));
 					}
 				}
 				else if (aDetails.profile.misc.boostsUsed >= 10)
 				{
-					list.Add(GameData.norronorManager.GiveSilentAward(4896));
+					awards.Add(GameData.norronorManager.GiveSilentAward(4896));
 				}
 			}
 			else if (GameData.balances.ContainsKey("772"))
 			{
 				if (GameData.balances["772"].balance >= 100m)
 				{
-					list.Add(GameData.norronorManager.GiveSilentAward(4878));
+					awards.Add(GameData.norronorManager.GiveSilentAward(4878));
 				}
 			}
 			else
@@ -368,12 +366,12 @@ public static class AchievementManager
 				Debug.LogWarning("Checking for the 'own 100 cash' achievement, but couldn't find the '772' key in the balances.");
 			}
 		}
-		foreach (string text in list)
+		foreach (string award in awards)
 		{
-			if (!aDetails.achievements.Contains(text) && text != "AlreadyAchieved" && text != "IgnoredAchievement")
+			if (!aDetails.achievements.Contains(award) && award != "AlreadyAchieved" && award != "IgnoredAchievement")
 			{
-				aDetails.achievements.Insert(0, text);
-				int awardIDByName = AchievementManager.GetAwardIDByName(text);
+				aDetails.achievements.Insert(0, award);
+				int awardIDByName = AchievementManager.GetAwardIDByName(award);
 				if (awardIDByName > -1 && !ZennodorGooglePlayGames.instance.authenticated)
 				{
 					Scripts.interfaceScript.ShowAchievement(awardIDByName);
@@ -381,6 +379,6 @@ public static class AchievementManager
 			}
 		}
 		// This counts requests, including sentinel results, rather than newly earned achievements.
-		return list.Count > 0;
+		return awards.Count > 0;
 	}
 }
