@@ -60,31 +60,31 @@ public class PracticeResultsPanel : MonoBehaviour
 			return;
 		}
 		List<int> results = GameData.gameMode.players[0].playerData.results;
-		int num = 0;
+		int hitCount = 0;
 		for (int i = 1; i <= 5; i++)
 		{
-			GameObject gameObject = this.balls.transform.Find("Ball" + i).gameObject;
-			GameObject gameObject2 = this.balls.transform.Find("Ball" + i + "/HitIcon").gameObject;
+			GameObject ball = this.balls.transform.Find("Ball" + i).gameObject;
+			GameObject hitIcon = this.balls.transform.Find("Ball" + i + "/HitIcon").gameObject;
 			if (i > results.Count)
 			{
-				gameObject.GetComponent<UISprite>().alpha = 0.5f;
-				gameObject2.GetComponent<UISprite>().enabled = false;
+				ball.GetComponent<UISprite>().alpha = 0.5f;
+				hitIcon.GetComponent<UISprite>().enabled = false;
 			}
 			else
 			{
-				gameObject.GetComponent<UISprite>().alpha = 1f;
-				gameObject2.GetComponent<UISprite>().enabled = true;
+				ball.GetComponent<UISprite>().alpha = 1f;
+				hitIcon.GetComponent<UISprite>().enabled = true;
 				if (results[i - 1] == 1)
 				{
-					gameObject2.GetComponent<UISprite>().spriteName = "HitIcon";
-					num++;
+					hitIcon.GetComponent<UISprite>().spriteName = "HitIcon";
+					hitCount++;
 				}
 				else
 				{
-					gameObject2.GetComponent<UISprite>().spriteName = "MissIcon";
+					hitIcon.GetComponent<UISprite>().spriteName = "MissIcon";
 				}
 			}
 		}
-		this.practiceComment.text = Localization.Get("PracticeResultsComment" + num + "Label");
+		this.practiceComment.text = Localization.Get("PracticeResultsComment" + hitCount + "Label");
 	}
 }

@@ -16,7 +16,7 @@ public class ProfilePanel : MonoBehaviour
 
 	private Transform _expFill;
 
-	private UILabel _leveLabel;
+	private UILabel _levelLabel;
 
 	private UILabel _currentCoinsLabel;
 
@@ -53,7 +53,7 @@ public class ProfilePanel : MonoBehaviour
 		this._idLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/IDLabel").GetComponent<UILabel>();
 		this._expLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerExpLabel").GetComponent<UILabel>();
 		this._expFill = base.transform.FindChild("PanelContainer/PlayerInfoPanel/ExpFill");
-		this._leveLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerLevelLabel").GetComponent<UILabel>();
+		this._levelLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerLevelLabel").GetComponent<UILabel>();
 		this._currentCoinsLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/CoinAmntLabel").GetComponent<UILabel>();
 		this._earnedCoinsLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/TotalWinningsAmntLabel").GetComponent<UILabel>();
 		this._currentRankLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/CurrentRankLabel").GetComponent<UILabel>();
@@ -121,7 +121,7 @@ public class ProfilePanel : MonoBehaviour
 		this._expLabel.text = SELLEREXUserManager.GetLevelProgressString(anUser);
 		// Progress scales the fill bar on x alone, so a progress of 0.5 draws a half-width bar.
 		this._expFill.localScale = new Vector3(SELLEREXUserManager.GetLevelProgressFloat(anUser), 1f, 1f);
-		this._leveLabel.text = SELLEREXUserManager.GetLevel(anUser) + string.Empty;
+		this._levelLabel.text = SELLEREXUserManager.GetLevel(anUser) + string.Empty;
 		this._earnedCoinsLabel.text = anUser.profile.total_winnings + ":coin:";
 		this._currentRankLabel.text = SELLEREXUserManager.GetRank(anUser);
 		this._gamesWonLabel.text = anUser.statistics.games_won + " of " + anUser.statistics.games_played;
@@ -156,23 +156,23 @@ public class ProfilePanel : MonoBehaviour
 		// Clears all four slots first so achievements from a previously shown user don't remain.
 		for (int i = 0; i <= 3; i++)
 		{
-			GameObject gameObject = this.achievements.transform.Find("Achievement" + i).gameObject;
-			gameObject.GetComponent<UISprite>().spriteName = string.Empty;
+			GameObject slotObject = this.achievements.transform.Find("Achievement" + i).gameObject;
+			slotObject.GetComponent<UISprite>().spriteName = string.Empty;
 		}
-		// Achievements fill the slots from the right. With 2 achievements num starts at 2 and they
-		// fill slots 2 and 3. With 4 or more num starts at 0 and only the first four are shown.
-		int num = Mathf.Max(0, 4 - this.userDetails.achievements.Count);
-		num--;
-		foreach (string current in this.userDetails.achievements)
+		// Achievements fill the slots from the right. With 2 achievements slot starts at 2 and they
+		// fill slots 2 and 3. With 4 or more slot starts at 0 and only the first four are shown.
+		int slot = Mathf.Max(0, 4 - this.userDetails.achievements.Count);
+		slot--;
+		foreach (string achievement in this.userDetails.achievements)
 		{
-			num++;
-			if (num > 3)
+			slot++;
+			if (slot > 3)
 			{
 				break;
 			}
-			GameObject gameObject2 = this.achievements.transform.Find("Achievement" + num).gameObject;
-			UISprite component = gameObject2.GetComponent<UISprite>();
-			component.spriteName = current + "Icon";
+			GameObject slotObject = this.achievements.transform.Find("Achievement" + slot).gameObject;
+			UISprite icon = slotObject.GetComponent<UISprite>();
+			icon.spriteName = achievement + "Icon";
 		}
 	}
 
