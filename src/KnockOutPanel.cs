@@ -41,8 +41,8 @@ public class KnockOutPanel : MonoBehaviour {
 	private UserIcon currentUserIcon;
 
 	/// <summary>
-	/// Both SetPlayerActive methods increment this before use, so it is set to -1 before each pass
-	/// and the first slot gets index 0.
+	/// SetPlayerActive and SetWinnerActive both increment this before use, so it is set to -1
+	/// before each pass and the first slot gets index 0.
 	/// </summary>
 	private int playerCount = 0;
 
@@ -120,7 +120,7 @@ public class KnockOutPanel : MonoBehaviour {
 				// and the state stays FAKETIMER.
 				if(timer <= 0) {
 					if(objectHolder.Count > 0) {
-						SetPlayerActive2(objectHolder[0], true);
+						SetWinnerActive(objectHolder[0], true);
 						objectHolder.RemoveAt(0);
 
 						timer = 0.15f;
@@ -209,7 +209,7 @@ public class KnockOutPanel : MonoBehaviour {
 
 	public void GetPlayersInstantly() {
 
-		// This first pass attaches UserIcons 0-7 in slot order. SetPlayerActive2 adds none during
+		// This first pass attaches UserIcons 0-7 in slot order. SetWinnerActive adds none during
 		// QUARTERFINAL, so in the non-tournament path these icons are the ones revealed again by
 		// FAKETIMER.
 		SetRoundActive(quarterFinalPlayers, true);
@@ -225,7 +225,7 @@ public class KnockOutPanel : MonoBehaviour {
 			SetRoundActive(quarterFinalPlayers, false);
 
 			objectHolder = new List<GameObject>(quarterFinalPlayers);
-			// -1 so that the first SetPlayerActive2 increment reads index 0.
+			// -1 so that the first SetWinnerActive increment reads index 0.
 			playerCount = -1;
 			
 			timer = 0.4f;
@@ -369,7 +369,7 @@ public class KnockOutPanel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// SetPlayerActive2 reads winnerList from index 0 here. Semi-final slots get winnerList[0..3]
+	/// SetWinnerActive reads winnerList from index 0 here. Semi-final slots get winnerList[0..3]
 	/// and final slots winnerList[0..1], so winnerList needs at least that many entries.
 	/// </summary>
 	public void SetSemiFinalsActive() {
@@ -438,7 +438,7 @@ public class KnockOutPanel : MonoBehaviour {
 	/// Like SetPlayerActive, but the user index comes from winnerList[playerCount], and no icon is
 	/// added during QUARTERFINAL.
 	/// </summary>
-	private void SetPlayerActive2(GameObject anObject, bool aState) {
+	private void SetWinnerActive(GameObject anObject, bool aState) {
 		playerCount++;
 		anObject.transform.Find("Avatar").gameObject.SetActive(aState);
 		if(aState && TournamentManager.currentTournament.state != TOURNAMENT_STATE.QUARTERFINAL) {
