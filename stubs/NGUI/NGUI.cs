@@ -127,7 +127,7 @@ public abstract class UITweener : MonoBehaviour
 	private float _factor;
 	private float _direction = 1f;
 	private float _waited;
-	private bool _started;
+	private bool _running;
 
 	public float tweenFactor { get { return _factor; } set { _factor = Mathf.Clamp01(value); Sample(_factor); } }
 
@@ -142,7 +142,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Back to the start for the current direction, with the delay waited again.</summary>
 	public void ResetToBeginning()
 	{
-		_started = false;
+		_running = false;
 		_waited = 0f;
 		_factor = _direction < 0f ? 1f : 0f;
 		Sample(_factor);
@@ -151,14 +151,14 @@ public abstract class UITweener : MonoBehaviour
 	private void Update()
 	{
 		float dt = RealTime.deltaTime;
-		if (!_started) { _started = true; _waited = 0f; }
+		if (!_running) { _running = true; _waited = 0f; }
 		if (_waited < delay) { _waited += dt; return; }
 		_factor += _direction * (duration > 0f ? dt / duration : 1f);
 		bool done = _factor >= 1f || _factor <= 0f;
 		_factor = Mathf.Clamp01(_factor);
 		Sample(_factor);
 		if (!done) return;
-		_started = false;
+		_running = false;
 		enabled = false;
 		UITweener before = current;
 		current = this;
