@@ -41,8 +41,8 @@ public class PracticePanel : MonoBehaviour
 		{
 			// The text field's edited value is assigned only to a local, so typing in it never
 			// changes the forced mode.
-			string text = GameData.forcedGameMode + GameData.forcedGameModeNumber;
-			text = GUI.TextField(new Rect(10f, 10f, 200f, 20f), text);
+			string forcedMode = GameData.forcedGameMode + GameData.forcedGameModeNumber;
+			forcedMode = GUI.TextField(new Rect(10f, 10f, 200f, 20f), forcedMode);
 		}
 	}
 

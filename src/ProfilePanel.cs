@@ -140,13 +140,13 @@ public class ProfilePanel : MonoBehaviour
 			{
 				this._currentCoinsLabel.text = SELLEREXUserManager.mainUser.inventory.coins + ":coin:";
 			}
-			else if (GameData.userDetails == null || !GameData.balances.ContainsKey(774 + string.Empty))
+			else if (GameData.userDetails == null || !GameData.balances.ContainsKey("774"))
 			{
 				this._currentCoinsLabel.text = "Unknown :coin:";
 			}
 			else
 			{
-				this._currentCoinsLabel.text = GameData.balances[774 + string.Empty].balance + ":coin:";
+				this._currentCoinsLabel.text = GameData.balances["774"].balance + ":coin:";
 			}
 		}
 		else
