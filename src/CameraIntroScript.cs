@@ -18,11 +18,6 @@ public class CameraIntroScript : MonoBehaviour
 
     private CameraScript cameraScript;
 
-    /// <summary>
-    /// Never read or written in this class.
-    /// </summary>
-    private static Dictionary<string, int> cameraShots;
-
     public void Initialize()
     {
         // Dummies must be loaded before StartSequences, which indexes introDummies[0] and throws

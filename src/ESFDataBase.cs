@@ -8,7 +8,6 @@ public static class ESFDataBase
 	static List<LocalChallengeData> data = null;
 	static bool dataLoaded;
 	public static bool initialized;
-	static Dictionary<string, int> uz;
 
 	/// <summary>
 	/// The database is read at most once. Later calls return as soon as initialized is set.

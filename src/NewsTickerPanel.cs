@@ -26,9 +26,6 @@ public class NewsTickerPanel : MonoBehaviour {
 
 	public SELLEREXUserDetails userDetails;
 
-	static Dictionary<string, int>	th;
-
-	static Dictionary<string, int>	ti;
 	
 	/// <summary>
 	/// Each list starts with "None", which clears the ticker for 3 seconds between rounds.

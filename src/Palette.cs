@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 public class Palette
 {
-	private static Dictionary<string, int> dummy;
 	
 	
 	public Palette()

@@ -6,7 +6,6 @@ public class PracticeInterfacePanel : MonoBehaviour
 {
 	GameObject balls;
 	
-	private static Dictionary<string, int> dummy;
 	
 	
 	void Awake()
