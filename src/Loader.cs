@@ -14,7 +14,7 @@ public static class Loader
 			Debug.LogError("[Loader] LoadGameObject(). Not found in " + aBundle + ": " + aPath);
 			return null;
 		}
-		GameObject instance = Object.Instantiate(prefab) as GameObject;
+		GameObject instance = Object.Instantiate(prefab);
 		instance.name = prefab.name;
 		return instance;
 	}
