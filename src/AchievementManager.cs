@@ -302,19 +302,19 @@ public static class AchievementManager
 		// A null or unrecognised award name requests nothing, and the method returns false.
 		if (anAward != null)
 		{
-			if (!(anAward == "MoneyStack"))
+			if (anAward != "MoneyStack")
 			{
-				if (!(anAward == "WhiteBoard"))
+				if (anAward != "WhiteBoard")
 				{
-					if (!(anAward == "Camera"))
+					if (anAward != "Camera")
 					{
-						if (!(anAward == "StopWatch"))
+						if (anAward != "StopWatch")
 						{
-							if (!(anAward == "Bidon"))
+							if (anAward != "Bidon")
 							{
-								if (!(anAward == "SportsBag"))
+								if (anAward != "SportsBag")
 								{
-									if (!(anAward == "Cheater"))
+									if (anAward != "Cheater")
 									{
 										if (anAward == "Zlatan")
 										{
