@@ -46,10 +46,9 @@ public static class TimeManager
 	public static string GetFormatedStringFromSeconds(float aSeconds)
 	{
 		TimeSpan timeSpan = TimeSpan.FromSeconds(aSeconds);
-		string seconds = (timeSpan.Hours < 10) ? "0" + timeSpan.Hours.ToString() : timeSpan.Hours.ToString();
+		string hours   = (timeSpan.Hours < 10) ? "0" + timeSpan.Hours.ToString() : timeSpan.Hours.ToString();
 		string minutes = (timeSpan.Minutes < 10) ? "0" + timeSpan.Minutes.ToString() : timeSpan.Minutes.ToString();
-		string hours   = (timeSpan.Seconds < 10) ? "0" + timeSpan.Seconds.ToString() : timeSpan.Seconds.ToString();
-		string vFormatedTime = seconds + ":" + minutes + ":" + hours;
-		return vFormatedTime;
+		string seconds = (timeSpan.Seconds < 10) ? "0" + timeSpan.Seconds.ToString() : timeSpan.Seconds.ToString();
+		return hours + ":" + minutes + ":" + seconds;
 	}
 }
