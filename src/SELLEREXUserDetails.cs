@@ -107,7 +107,7 @@ public class SELLEREXUserDetails : MonoBehaviour {
 			FieldInfo[] tFields = this.GetType().GetFields();
 			foreach (FieldInfo tFieldInfo in tFields) {
 				if(tFieldInfo.Name == anItemName) {
-					tFieldInfo.SetValue(this, Convert.ToInt32(anAmount));
+					tFieldInfo.SetValue(this, anAmount);
 					if(anPlayerUpdate) {
 						Scripts.interfaceScript.UpdateUserItemsToInventory();
 					}
@@ -293,39 +293,38 @@ public class SELLEREXUserDetails : MonoBehaviour {
 		matchData.range = 0;
 		matchData.replay_id = 0;
 
-		string bDataFile = aPath; 
-		TextAsset bTextFile = (TextAsset) Resources.Load(bDataFile, typeof(TextAsset));
+		TextAsset bTextFile = (TextAsset) Resources.Load(aPath, typeof(TextAsset));
 		string bText = bTextFile.text;
-		Dictionary<string, object> boTest = MiniJSON.Json.Deserialize(bText) as Dictionary<string, object>;
+		Dictionary<string, object> boData = MiniJSON.Json.Deserialize(bText) as Dictionary<string, object>;
 
 		List<string> boSpecials = new List<string>();
-		foreach(string boTestKey in boTest.Keys){
-			Dictionary<string, object> boTestBody = boTest[boTestKey] as Dictionary<string, object>;
+		foreach(string boKey in boData.Keys){
+			Dictionary<string, object> boDataBody = boData[boKey] as Dictionary<string, object>;
 			ShotData boShotData = new ShotData();
 			boShotData.boosts = new List<string>();
 			boShotData.shot = new List<float>();
 			boShotData.grid = new List<int>();
 			boShotData.result = new List<int>();
-			List<object> boBoosts = boTestBody["boosts"] as List<object>;
+			List<object> boBoosts = boDataBody["boosts"] as List<object>;
 			foreach(object boBoost in boBoosts){
 				boShotData.boosts.Add(Convert.ToString(boBoost));
 				boSpecials.Add(Convert.ToString(boBoost));
 			}
-			List<object> boShot = boTestBody["shot"] as List<object>;
+			List<object> boShot = boDataBody["shot"] as List<object>;
 			foreach(object boShotPart in boShot){
 				boShotData.shot.Add(Convert.ToSingle(boShotPart));
 			}
 			List<object> boGrid;
-			if(!boTestBody.ContainsKey("grid")) {
+			if(!boDataBody.ContainsKey("grid")) {
 				boGrid = new List<object>{0,0};
 			}
 			else {
-				boGrid = boTestBody["grid"] as List<object>;
+				boGrid = boDataBody["grid"] as List<object>;
 			}
 			foreach(object Grid in boGrid){
 				boShotData.grid.Add(Convert.ToInt32(Grid));
 			}
-			List<object> boResult = boTestBody["result"] as List<object>;
+			List<object> boResult = boDataBody["result"] as List<object>;
 			foreach(object boResultPart in boResult){
 				boShotData.result.Add(Convert.ToInt32(boResultPart));
 			}
