@@ -607,7 +607,7 @@ public class InterfacePanel : MonoBehaviour {
 		
 		UILabel tmpScore = hit.transform.Find("ScoreWindowContainer/ScoreLabel").GetComponent<UILabel>();
 		// With Bet, the popup shows double the score passed in, e.g. 45 is shown as 90.
-		tmpScore.text = bet ? "" + (2 * score).ToString() : "" + score.ToString();
+		tmpScore.text = bet ? (2 * score).ToString() : score.ToString();
 		
 		if (sound != "None"){
 			Scripts.audioManager.PlaySFX(sound);
