@@ -18,7 +18,7 @@ public class CameraLookAt : MonoBehaviour
         sourceFieldOfView = GetComponent<Camera>().fieldOfView;
         target = new GameObject();
         target.name = "LookAtTarget";
-        target.transform.position = base.gameObject.transform.position + base.gameObject.transform.forward * 1.0f;
+        target.transform.position = gameObject.transform.position + gameObject.transform.forward * 1.0f;
         sourcePosition = target.transform.position;
         // Turns off mimic's component copying while this script drives the field of view; Destroy
         // turns it back on.
@@ -42,12 +42,12 @@ public class CameraLookAt : MonoBehaviour
         {
             Vector3 aDifference = ball.transform.position;
             // Stay Horizontal
-            aDifference.y = base.gameObject.transform.position.y;
+            aDifference.y = gameObject.transform.position.y;
             // Each frame moves 30% of the way toward the ball's position at camera height, so the
             // camera pans but never tilts.
             target.transform.position = Vector3.Lerp(target.transform.position, aDifference, 0.3f);
 
-            float aDistance = (ball.transform.position - base.gameObject.transform.position).magnitude;
+            float aDistance = (ball.transform.position - gameObject.transform.position).magnitude;
             // Distance is clamped at 25 units: e.g. 10 units gives 0.4 and 40 units gives 1.0.
             float aPercent = Mathf.Min(25.0f, aDistance) / 25.0f;
 
