@@ -449,12 +449,12 @@ public class CustomizePlayerPanel : MonoBehaviour{
 		abbrtofull.Add("NGA", "Nigeria");
 		abbrtofull.Add("URU", "Uruguay");
 		abbrtofull.Add("USA", "USA");
-		this.skinPrevButton = base.transform.Find("LeftButton").gameObject;
-		this.skinNextButton = base.transform.Find("RightButton").gameObject;
-		this.teamPrevButton = base.transform.Find("CountryContainer/CountryLeftButton").gameObject;
-		this.teamNextButton = base.transform.Find("CountryContainer/CountryRightButton").gameObject;
-		this.maleButton = base.transform.Find("SexContainer/MaleButton").gameObject;
-		this.femaleButton = base.transform.Find("SexContainer/FemaleButton").gameObject;
+		this.skinPrevButton = transform.Find("LeftButton").gameObject;
+		this.skinNextButton = transform.Find("RightButton").gameObject;
+		this.teamPrevButton = transform.Find("CountryContainer/CountryLeftButton").gameObject;
+		this.teamNextButton = transform.Find("CountryContainer/CountryRightButton").gameObject;
+		this.maleButton = transform.Find("SexContainer/MaleButton").gameObject;
+		this.femaleButton = transform.Find("SexContainer/FemaleButton").gameObject;
 		yourTeamButton = null;
 	}
 

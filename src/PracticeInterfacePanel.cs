@@ -10,7 +10,7 @@ public class PracticeInterfacePanel : MonoBehaviour
 	
 	void Awake()
 	{
-		this.balls = base.transform.Find("Balls").gameObject;
+		this.balls = transform.Find("Balls").gameObject;
 	}
 	
 	// Update is called once per frame
@@ -42,7 +42,7 @@ public class PracticeInterfacePanel : MonoBehaviour
 	
 	void OnEnable()
 	{
-		base.StartCoroutine(this.OnPracticeInterfacePanel());
+		StartCoroutine(this.OnPracticeInterfacePanel());
 	}
 	
 	/// <summary>

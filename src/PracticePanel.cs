@@ -68,7 +68,7 @@ public class PracticePanel : MonoBehaviour
 		this._practiceLongBallButton = GameObject.Find("PracticePanel/PracticeLongBallContainer/PracticeLongBallButton");
 		this._practiceCrossBarButton = GameObject.Find("PracticePanel/PracticeCrossBarContainer/PracticeCrossBarTargetButton");
 		
-		InterfaceScript.PlayTweensInChildren(base.gameObject);
+		InterfaceScript.PlayTweensInChildren(gameObject);
 
 		this._practiceMatchButton.GetComponent<BoxCollider>().enabled = false;
 		this._practiceAirTargetButton.GetComponent<BoxCollider>().enabled = false;

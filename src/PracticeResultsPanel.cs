@@ -26,7 +26,7 @@ public class PracticeResultsPanel : MonoBehaviour
 	void OnEnable()
 	{
 		this.playForRealUpsellButton.SetActive(false);
-		base.StartCoroutine(this.OnPracticeResultsPanel());
+		StartCoroutine(this.OnPracticeResultsPanel());
 	}
 	
 	/// <summary>
@@ -38,7 +38,7 @@ public class PracticeResultsPanel : MonoBehaviour
 		InterfaceScript._panel = InterfaceScript.curPanel.PRACTICERESULTS;
 		this.ShowScore();
 		yield return new WaitForSeconds(0.2f);
-		InterfaceScript.PlayTweensInChildren(base.gameObject);
+		InterfaceScript.PlayTweensInChildren(gameObject);
 		Scripts.interfaceScript._optionsPanel.SetActive(true);
 		yield return new WaitForSeconds(2f);
 		this.playForRealUpsellButton.SetActive(true);

@@ -48,21 +48,21 @@ public class ProfilePanel : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		this._userIcon = base.transform.FindChild("PanelContainer/PlayerAvatar").GetComponent<UserIcon>();
-		this._nameLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/NameLabel").GetComponent<UILabel>();
-		this._idLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/IDLabel").GetComponent<UILabel>();
-		this._expLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerExpLabel").GetComponent<UILabel>();
-		this._expFill = base.transform.FindChild("PanelContainer/PlayerInfoPanel/ExpFill");
-		this._levelLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerLevelLabel").GetComponent<UILabel>();
-		this._currentCoinsLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/CoinAmntLabel").GetComponent<UILabel>();
-		this._earnedCoinsLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/TotalWinningsAmntLabel").GetComponent<UILabel>();
-		this._currentRankLabel = base.transform.FindChild("PanelContainer/PlayerInfoPanel/CurrentRankLabel").GetComponent<UILabel>();
-		this._gamesWonLabel = base.transform.FindChild("PanelContainer/StatisticsPanel/GamesWonAmntLabel").GetComponent<UILabel>();
-		this._winPercentageLabel = base.transform.FindChild("PanelContainer/StatisticsPanel/WinPercentageAmntLabel").GetComponent<UILabel>();
-		this._tournamentsWonLabel = base.transform.FindChild("PanelContainer/StatisticsPanel/TournamentsWonAmntLabel").GetComponent<UILabel>();
-		this._winStreakLabel = base.transform.FindChild("PanelContainer/StatisticsPanel/WinStreakAmntLabel").GetComponent<UILabel>();
-		this._scoredGoalsLabel = base.transform.FindChild("PanelContainer/StatisticsPanel/GoalsScoredAmnt").GetComponent<UILabel>();
-		this.achievements = base.transform.Find("PanelContainer/Achievements").gameObject;
+		this._userIcon = transform.FindChild("PanelContainer/PlayerAvatar").GetComponent<UserIcon>();
+		this._nameLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/NameLabel").GetComponent<UILabel>();
+		this._idLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/IDLabel").GetComponent<UILabel>();
+		this._expLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerExpLabel").GetComponent<UILabel>();
+		this._expFill = transform.FindChild("PanelContainer/PlayerInfoPanel/ExpFill");
+		this._levelLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/PlayerLevelLabel").GetComponent<UILabel>();
+		this._currentCoinsLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/CoinAmntLabel").GetComponent<UILabel>();
+		this._earnedCoinsLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/TotalWinningsAmntLabel").GetComponent<UILabel>();
+		this._currentRankLabel = transform.FindChild("PanelContainer/PlayerInfoPanel/CurrentRankLabel").GetComponent<UILabel>();
+		this._gamesWonLabel = transform.FindChild("PanelContainer/StatisticsPanel/GamesWonAmntLabel").GetComponent<UILabel>();
+		this._winPercentageLabel = transform.FindChild("PanelContainer/StatisticsPanel/WinPercentageAmntLabel").GetComponent<UILabel>();
+		this._tournamentsWonLabel = transform.FindChild("PanelContainer/StatisticsPanel/TournamentsWonAmntLabel").GetComponent<UILabel>();
+		this._winStreakLabel = transform.FindChild("PanelContainer/StatisticsPanel/WinStreakAmntLabel").GetComponent<UILabel>();
+		this._scoredGoalsLabel = transform.FindChild("PanelContainer/StatisticsPanel/GoalsScoredAmnt").GetComponent<UILabel>();
+		this.achievements = transform.Find("PanelContainer/Achievements").gameObject;
 
 		if (userDetails == null)
 		{
@@ -70,8 +70,8 @@ public class ProfilePanel : MonoBehaviour
 		}
 		if (GameData.euroVision)
 		{
-			base.transform.Find("PanelContainer/Buttons/AchievementButton").gameObject.SetActive(false);
-			base.transform.Find("PanelContainer/PlayerInfoPanel/IDLabel").gameObject.SetActive(false);
+			transform.Find("PanelContainer/Buttons/AchievementButton").gameObject.SetActive(false);
+			transform.Find("PanelContainer/PlayerInfoPanel/IDLabel").gameObject.SetActive(false);
 		}
 	}
 

@@ -15,11 +15,11 @@ public class RandomIcon : MonoBehaviour
 	
 	void Awake()
 	{
-		this.background = base.transform.Find("Background").GetComponent<UISprite>();
-		this.avatar = base.transform.Find("Face").GetComponent<UISprite>();
-		this.number = base.transform.Find("Number").GetComponent<UILabel>();
-		this.nameLabel = base.transform.parent.transform.Find("NameLabel")?.GetComponent<UILabel>();
-		this.levelLabel = base.transform.parent.transform.Find("LevelLabel")?.GetComponent<UILabel>();
+		this.background = transform.Find("Background").GetComponent<UISprite>();
+		this.avatar = transform.Find("Face").GetComponent<UISprite>();
+		this.number = transform.Find("Number").GetComponent<UILabel>();
+		this.nameLabel = transform.parent.transform.Find("NameLabel")?.GetComponent<UILabel>();
+		this.levelLabel = transform.parent.transform.Find("LevelLabel")?.GetComponent<UILabel>();
 	}
 	
 	void Start()

@@ -12,12 +12,12 @@ public class ResetTweens : MonoBehaviour
 	/// </summary>
 	public void TweenDone()
 	{
-		base.Invoke("PlayTweensInChildren", 1f);
+		Invoke("PlayTweensInChildren", 1f);
 	}
 	
 	public void PlayTweensInChildren()
 	{
-		UITweener[] componentsInChildren = base.transform.GetComponentsInChildren<UITweener>();
+		UITweener[] componentsInChildren = transform.GetComponentsInChildren<UITweener>();
 		UITweener[] array = componentsInChildren;
 		for (int i = 0; i < array.Length; i++)
 		{
