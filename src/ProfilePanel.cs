@@ -121,15 +121,15 @@ public class ProfilePanel : MonoBehaviour
 		this._expLabel.text = SELLEREXUserManager.GetLevelProgressString(anUser);
 		// Progress scales the fill bar on x alone, so a progress of 0.5 draws a half-width bar.
 		this._expFill.localScale = new Vector3(SELLEREXUserManager.GetLevelProgressFloat(anUser), 1f, 1f);
-		this._levelLabel.text = SELLEREXUserManager.GetLevel(anUser) + string.Empty;
+		this._levelLabel.text = SELLEREXUserManager.GetLevel(anUser).ToString();
 		this._earnedCoinsLabel.text = anUser.profile.total_winnings + ":coin:";
 		this._currentRankLabel.text = SELLEREXUserManager.GetRank(anUser);
 		this._gamesWonLabel.text = anUser.statistics.games_won + " of " + anUser.statistics.games_played;
 		// A win_percentage of 0.756 becomes 76%.
 		this._winPercentageLabel.text = Mathf.RoundToInt(anUser.statistics.win_percentage * 100f) + "%";
 		this._tournamentsWonLabel.text = anUser.statistics.tournaments_won + " of " + anUser.statistics.tournaments_played;
-		this._winStreakLabel.text = anUser.statistics.win_streak + string.Empty;
-		this._scoredGoalsLabel.text = anUser.statistics.goals_scored + string.Empty;
+		this._winStreakLabel.text = anUser.statistics.win_streak.ToString();
+		this._scoredGoalsLabel.text = anUser.statistics.goals_scored.ToString();
 		// Coins are shown only for the main user. Outside euroVision the balance is read from the
 		// balances entry keyed "774", and "Unknown" is shown when there are no user details or no
 		// such key.

@@ -43,7 +43,7 @@ public class RandomIcon : MonoBehaviour
 		{
 			this.avatar.spriteName = "HeadMaleCaucasian" + Random.Range(1, 3) + "Icon";
 		}
-		this.number.text = Random.Range(1, 99) + string.Empty;
+		this.number.text = Random.Range(1, 99).ToString();
 		// The name and level labels are optional siblings and are skipped when absent.
 		if (this.nameLabel != null)
 		{
@@ -51,7 +51,7 @@ public class RandomIcon : MonoBehaviour
 		}
 		if (this.levelLabel != null)
 		{
-			this.levelLabel.text = Random.Range(1, 10) + string.Empty;
+			this.levelLabel.text = Random.Range(1, 10).ToString();
 		}
 	}
 }
