@@ -119,7 +119,7 @@ public class AchievementPanel : MonoBehaviour {
 			if (currentNr < iconNames.Count) {
 				GameObject _clone = Instantiate(AchievementPrefab) as GameObject;
 				_clone.transform.parent = _parent.transform;
-				_clone.transform.localScale = new Vector3(1f, 1f, 1f);
+				_clone.transform.localScale = Vector3.one;
 				// Rows sit 75 units apart, from y 110 down to -190.
 				_clone.transform.localPosition = new Vector3(0f, 110-i*75, 1f); 
 				

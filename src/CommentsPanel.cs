@@ -267,8 +267,6 @@ public class CommentsPanel : MonoBehaviour {
 			
 			GameObject _animClone;
 			Transform _animCloneTransform;
-			Vector3 _vector3Zero = new Vector3(0.0f, 0.0f, 0.0f);
-			Vector3 _vector3One = new Vector3(1.0f, 1.0f, 1.0f);
 			
 			// Create Clone / Instantiate
 			_animClone = Instantiate(_anim, this.transform.position, this.transform.rotation) as GameObject;
@@ -278,8 +276,8 @@ public class CommentsPanel : MonoBehaviour {
 			_animCloneTransform.parent = _parent.transform;
 			
 			// Set Transform data
-			_animClone.transform.localPosition = _vector3Zero;
-			_animClone.transform.localScale = _vector3One;
+			_animClone.transform.localPosition = Vector3.zero;
+			_animClone.transform.localScale = Vector3.one;
 			
 			// Add tween reset for replay
 			_animClone.AddComponent<ResetTweens>();

@@ -64,9 +64,9 @@ public class CustomizePlayerPanel : MonoBehaviour{
 
 	private GameObject femaleButton;
 
-	private Color overlayColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+	private Color overlayColor = Color.white;
 
-	private Color regularColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+	private Color regularColor = Color.white;
 
 	static CustomizePlayerPanel()
 	{
@@ -347,7 +347,7 @@ public class CustomizePlayerPanel : MonoBehaviour{
 				}
 				else
 				{
-					currentButton.GetComponent<UIWidget>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+					currentButton.GetComponent<UIWidget>().color = Color.white;
 				}
 			}
 		}
@@ -532,7 +532,7 @@ public class CustomizePlayerPanel : MonoBehaviour{
 		else
 		{
 			this.teamPrevButton.SetActive(true);
-			this.teamPrevButton.GetComponent<UISprite>().color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+			this.teamPrevButton.GetComponent<UISprite>().color = Color.white;
 			this.teamPrevButton.GetComponent<BoxCollider>().enabled = true;
 		}
 		// Hides the next button on the last page, offset 15.

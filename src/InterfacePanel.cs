@@ -417,7 +417,6 @@ public class InterfacePanel : MonoBehaviour {
 		// Buttons stack downward 66 units apart from x = 88.5, e.g. the third button sits at y =
 		// -132. Only boosts with a count above 0 that CheckBoost allows are listed.
 		float boostStackValue = -66.0f;
-		Vector3 scale = new Vector3(1f,1f,1f);
 		
 		foreach(string boostName in GameData.playerBoostsInventory.Keys){
 			
@@ -433,7 +432,7 @@ public class InterfacePanel : MonoBehaviour {
 				
 				curBoost.transform.localPosition = vecCurBoost;
 				
-				curBoost.transform.localScale = scale;
+				curBoost.transform.localScale = Vector3.one;
 				
 				curBoost.GetComponent<UIButtonMessage>().target = this.gameObject;
 				
@@ -480,7 +479,6 @@ public class InterfacePanel : MonoBehaviour {
 		// The opponent's icons stack 50 units apart. Each instance is named after its boost so
 		// UpdateOpponentBoost can find it by name.
 		float boostStackValue = -50.0f;
-		Vector3 scale = new Vector3(1f,1f,1f);
 		
 		foreach(string boostName in GameData.opponentBoostsInventory.Keys){
 			
@@ -497,7 +495,7 @@ public class InterfacePanel : MonoBehaviour {
 				
 				curBoost.transform.localPosition = vecCurBoost;
 				
-				curBoost.transform.localScale = scale;
+				curBoost.transform.localScale = Vector3.one;
 				
 				tmpBoostSpriteName = "Boost"+boostName+"Icon";
 				curBoost.transform.Find("Icon").GetComponent<UISprite>().spriteName = tmpBoostSpriteName;

@@ -346,14 +346,12 @@ public class NewsTickerPanel : MonoBehaviour {
 		
 		if(spawn) {
 			GameObject t_root = news;
-			Vector3 newsItemPosition = new Vector3(0f,0f,0f);
-			Vector3 newsItemScale = new Vector3(1f,1f,1f);
 			
 			GameObject newItem = (GameObject)Object.Instantiate(prefab, transform.position, transform.rotation);
 			Transform _transform = newItem.GetComponent<Transform>();
 			_transform.parent = t_root.transform;
-			newItem.transform.localPosition = newsItemPosition;
-			newItem.transform.localScale = newsItemScale;
+			newItem.transform.localPosition = Vector3.zero;
+			newItem.transform.localScale = Vector3.one;
 			
 			//sometimes the part of the ticker can be empty (only text, no image)
 			if(iconsprite!= string.Empty) {

@@ -41,7 +41,7 @@ public class SearchFriendPanel : MonoBehaviour
         {
             GameObject _clone = (GameObject)GameObject.Instantiate(SearchPlayerPrefab);
             _clone.transform.parent = _parent.transform;
-            _clone.transform.localScale = new Vector3(1, 1, 1);
+            _clone.transform.localScale = Vector3.one;
             _clone.name = "OpponentAvatar";
 
             _clone.GetComponent<UIButtonMessage>().target = Scripts.interfaceScript.gameObject;

@@ -453,7 +453,7 @@ public class ShopPanel : MonoBehaviour {
                 (GameObject)Instantiate(_locked) :
                 (GameObject)Instantiate(_original);
 			_clone.transform.parent = _parent.transform;
-			_clone.transform.localScale = new Vector3(1, 1, 1);
+			_clone.transform.localScale = Vector3.one;
             if (GameData.euroVision && locked) {
                 UILabel l = _clone.transform.Find("Locked/Level").GetComponent<UILabel>();
                 int level = Data.Shared["Unlocks"].d[itemName].d["Level"].i;

@@ -78,7 +78,7 @@ public class WorldRankingPanel : MonoBehaviour
 
         GameObject _clone = Instantiate(_highscorePrefab) as GameObject;
         _clone.transform.parent = _parent.transform ;
-        _clone.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f) ;
+        _clone.transform.localScale = Vector3.one;
         _clone.transform.localPosition = new Vector3(0, 208 - i * 45, 1);
         _clone.transform.Find("OpponentAvatar").GetComponent<UIButtonMessage>().target = Scripts.interfaceScript.gameObject;
 
