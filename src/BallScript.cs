@@ -755,7 +755,7 @@ public class BallScript : MonoBehaviour
 
 		//Find startEnd angle tippingangle is too small and percentage angle
 		Vector3 startEndDelta = (endPosition - startPosition).normalized;
-		data.startEndAngle = Vector3.Angle(startEndDelta, new Vector3(0, 1, 0));
+		data.startEndAngle = Vector3.Angle(startEndDelta, Vector3.up);
 		data.deltaAngle = data.averageAngle - data.startEndAngle;
 		// Share of the average segment angle that is not explained by the start-to-end tilt,
 		// clamped to [0, 1]. An average angle of 0 gives NaN here.
@@ -1508,7 +1508,7 @@ public class BallScript : MonoBehaviour
 				Vector3 mousePosition = mousePositions[0];
 				float forwardHeight = 320;
 
-				Vector3 power = new Vector3(0, 1, 0);
+				Vector3 power = Vector3.up;
 				power = new Vector3(xOffset, yOffset, 0);
 				power.Normalize();
 

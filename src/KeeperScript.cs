@@ -524,7 +524,7 @@ public class KeeperScript : MonoBehaviour {
         // the drawn ray instead.
         if (magnitude == 0.0f)
         {
-            heading = new Vector3(0.0f, 0.0f, 1.0f);
+            heading = Vector3.forward;
             magnitude = 0.01f;
         }
 
