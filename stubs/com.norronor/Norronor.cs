@@ -50,8 +50,8 @@ namespace com.norronor
 
 	public class NorronorAPI : MonoBehaviour
 	{
-		private sealed class Own : NorronorService { public void Post(Action a) { Later(a); } }
-		private readonly Own _own = new Own();
+		private sealed class OwnAnswers : NorronorService { public void Post(Action a) { Later(a); } }
+		private readonly OwnAnswers _ownAnswers = new OwnAnswers();
 		private readonly List<NorronorService> _services = new List<NorronorService>();
 		public currencies.NorronorCurrencies Currencies { get; private set; }
 		public awards.SilentAwards Awards { get; private set; }
@@ -67,18 +67,18 @@ namespace com.norronor
 		}
 
 		/// <summary>No one signs in here: the box is cancelled.</summary>
-		public void ShowLoginBox() { _own.Post(() => Raise(LogInCancelled)); }
+		public void ShowLoginBox() { _ownAnswers.Post(() => Raise(LogInCancelled)); }
 		public void GetUserDetails()
 		{
-			_own.Post(() => { var h = UserDetailsReceived; if (h != null) h(this, new UserDetailsEventArgs()); });
+			_ownAnswers.Post(() => { var h = UserDetailsReceived; if (h != null) h(this, new UserDetailsEventArgs()); });
 		}
-		public void SaveHighscore(int score, uint level, string levelName) { _own.Post(() => Raise(HighscoresClosed)); }
-		public void ShowHighscores(uint level, string levelName) { _own.Post(() => Raise(HighscoresClosed)); }
+		public void SaveHighscore(int score, uint level, string levelName) { _ownAnswers.Post(() => Raise(HighscoresClosed)); }
+		public void ShowHighscores(uint level, string levelName) { _ownAnswers.Post(() => Raise(HighscoresClosed)); }
 		private void Raise(EventHandler h) { if (h != null) h(this, EventArgs.Empty); }
 
 		private void Update()
 		{
-			_own.Answer();
+			_ownAnswers.Answer();
 			foreach (NorronorService s in _services.ToArray()) s.Answer();
 		}
 	}
